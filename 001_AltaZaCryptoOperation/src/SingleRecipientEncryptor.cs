@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using AltaZa.Crypto.Common;
+using AltaZa.Crypto.Engine;
+using AltaZa.Util.IO;
+
+namespace AltaZa.Crypto.Operation
+{
+    /// <summary>
+    /// Writes one encrypted package for a single recipient. Init must run before Encrypt, and each
+    /// output stream is closed once its part is written.
+    /// </summary>
+    public class SingleRecipientEncryptor : Encryptor
+    {
+        private CryptoOptions _option;
+        private Stream _header;
+        private Stream _fileContent;
+        private Stream _encryptedIv;
+        private Stream _encryptedFileContent;
+        private Stream _signedDigest;
+        private IPteKey _senderPteKey;
+        private IPubKey _receiverPubKey;
+        private Stream _rawFileContent;
+        private SymmetricCrypto _symetricCrypto;
+        private AsymmetricCrypto _asymetricCrypto;
+        private DigestCrypto _digestCrypto;
+        private SignatureCrypto _signCrypto;
+        private SymmetricKeyFactoryCrypto _symetricKeyFactoryCrypto;
+
+        internal SingleRecipientEncryptor(CryptoOptions option)
+        {
+            _option = option;
+
+            checkArgument();
+        }
+
+        private void checkArgument()
+        {
+            if (_option == null)
+            {
+                throw new ArgumentNullException();
+            }
+        }
+
+        public override void Init(EncryptorInputContainer input, EncryptorOutputContainer output, CryptoContainer crypto)
+        {
+            _senderPteKey = input.GetPteKey();
+            _receiverPubKey = input.GetPubKey();
+            _rawFileContent = input.GetData();
+
+            // Output fields are filled by the writer they receive: _header takes the IV,
+            // _encryptedIv the encrypted hash, _encryptedFileContent the encrypted session key.
+            _header = output.GetIvWriter();
+            _fileContent = output.GetDataWriter();
+            _encryptedIv = output.GetHashWriter();
+            _encryptedFileContent = output.GetKeyWriter();
+            _signedDigest = output.GetSignatureWriter();
+
+            _symetricCrypto = crypto.GetSymmetricCrypto();
+            _asymetricCrypto = crypto.GetAsymmetricCrypto();
+            _digestCrypto = crypto.GetDigestCrypto();
+            _signCrypto = crypto.GetSignatureCrypto();
+            _symetricKeyFactoryCrypto = crypto.GetSymmetricKeyFactory();
+
+            checkInitStreamContainer();
+        }
+
+        private void checkInitStreamContainer()
+        {
+            bool hasCorrectInit = _receiverPubKey != null && _rawFileContent != null && _header != null && _fileContent != null
+                                  && _encryptedIv != null && _encryptedFileContent != null && _symetricCrypto != null && _asymetricCrypto != null;
+            if (!hasCorrectInit)
+            {
+                throw new ArgumentNullException();
+            }
+
+            // The sender key and signature writer are required only when WithSignature is set;
+            // otherwise they may be null.
+            hasCorrectInit = !_option.HasFlag(CryptoOption.WithSignature) || (_senderPteKey != null && _signedDigest != null);
+            if (!hasCorrectInit)
+            {
+                throw new ArgumentNullException();
+            }
+        }
+
+        public override void Encrypt()
+        {
+            // This must run first, because it initializes the symmetric cipher that encryptToFile
+            // and encryptHash use.
+            ISecretKey secretKey = generateSecretKey();
+            // The hash exists only after the whole content has been copied, so the hash, key and
+            // signature steps must come after this.
+            byte[] hashValue = encryptToFile();
+
+            encryptHash(hashValue);
+            encryptKey(secretKey);
+            encryptSignature(hashValue);
+        }
+
+        private ISecretKey generateSecretKey()
+        {
+            ISecretKey skey = _symetricKeyFactoryCrypto.GenerateSecretKey();
+            Iv iv = _symetricCrypto.GenerateIv();
+
+            // The IV is written in plain form so the reader can start decryption.
+            _header.Write(iv.IV, 0, iv.IV.Length);
+            _header.Close();
+            _symetricCrypto.Init(OperationMode.Encrypt, skey, iv);
+
+            return skey;
+        }
+
+        private byte[] encryptToFile()
+        {
+            Stream inCrypto = _symetricCrypto.GetEncryptStream(_fileContent);
+            // The digest stream sits in front of the cipher, so the hash covers the plaintext, not
+            // the ciphertext.
+            DigestCryptoStream digestStream = _digestCrypto.GetDigestStream(inCrypto);
+
+            StreamUtil.Copy(_rawFileContent, digestStream);
+
+            // The digest stream is closed before the cipher stream so the hash is final before the
+            // last cipher block is flushed.
+            byte[] hashValue = digestStream.CloseAndGetHashValue();
+            inCrypto.Close();
+            _fileContent.Close();
+            return hashValue;
+        }
+
+        private byte[] encryptHash(byte[] hashValue)
+        {
+            // This reuses the same session key and IV that encrypted the content.
+            byte[] encryptedHash = _symetricCrypto.EncryptComplete(hashValue);
+            _encryptedIv.Write(encryptedHash, 0, encryptedHash.Length);
+            _encryptedIv.Close();
+            return encryptedHash;
+        }
+
+        private void encryptKey(ISecretKey skey)
+        {
+            _asymetricCrypto.Init(OperationMode.Encrypt, _receiverPubKey);
+            // Only the raw session key is encrypted to the recipient. The IV is not part of it.
+            byte[] encryptedKey = _asymetricCrypto.Encrypt(skey.RawKey);
+            _encryptedFileContent.Write(encryptedKey, 0, encryptedKey.Length);
+            _encryptedFileContent.Close();
+        }
+
+        private void encryptSignature(byte[] value)
+        {
+            if (!_option.HasFlag(CryptoOption.WithSignature))
+            {
+                return;
+            }
+
+            _signCrypto.InitSign(_senderPteKey);
+            // This signs the plaintext hash, not its encrypted form.
+            byte[] signedSign = _signCrypto.Sign(value);
+            _signedDigest.Write(signedSign, 0, signedSign.Length);
+            _signedDigest.Close();
+        }
+    }
+}

@@ -1,0 +1,4 @@
+internal interface IByteEncodable
+{
+	byte[] GetEncoded();
+}

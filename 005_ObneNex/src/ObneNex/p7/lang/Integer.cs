@@ -1,0 +1,14 @@
+namespace ObneNex.p7.lang
+{
+	public static class Integer
+	{
+		public const int MAX_VALUE = 2147483647;
+		public static int parseInt (string s)
+		{
+			int i;
+			// Throws a FormatException or an OverflowException for input that is not an int.
+			i = System.Convert.ToInt32(s);
+			return i;
+		}
+	}
+}

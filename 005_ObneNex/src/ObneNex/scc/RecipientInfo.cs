@@ -1,0 +1,9 @@
+using System.Runtime.CompilerServices;
+
+namespace ObneNex.scc
+{
+	public interface RecipientInfo
+	{
+		byte[] GetEncryptedKey();
+	}
+}

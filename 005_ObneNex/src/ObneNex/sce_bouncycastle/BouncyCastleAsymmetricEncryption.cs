@@ -1,0 +1,72 @@
+using System;
+using Org.BouncyCastle.Security;
+using Org.BouncyCastle.Crypto.Generators;
+using Org.BouncyCastle.Crypto.Parameters;
+using Org.BouncyCastle.Crypto;
+using Org.BouncyCastle.Crypto.Encodings;
+using Org.BouncyCastle.Crypto.Engines;
+using ObneNex.sce;
+using ObneNex.security;
+
+namespace ObneNex.sce_bouncycastle
+{
+    public class BouncyCastleAsymmetricEncryption : AsymmetricEncryption
+    {
+        public BouncyCastleAsymmetricEncryption()
+        {
+        }
+        public static new BouncyCastleAsymmetricEncryption Get()
+        {
+            BouncyCastleAsymmetricEncryption bounyCastleAsymmetricEncryption = new BouncyCastleAsymmetricEncryption();
+            return bounyCastleAsymmetricEncryption;
+        }
+
+        public IAsymmetricBlockCipher GetCipher()
+        {
+            IAsymmetricBlockCipher cipher = new Pkcs1Encoding(new RsaEngine());
+            return cipher;
+        }
+
+        public Byte[] Encrypt(Byte[] plainText, Key key)
+        {
+            IAsymmetricBlockCipher cipher = GetCipher();
+            Org.BouncyCastle.Crypto.AsymmetricKeyParameter keyParameter;
+            System.Security.Cryptography.RSAParameters parameter;
+            Byte[] encryptedData;
+            if (key is ObneNex.p7.security.PublicKeyParameter)
+            {
+                parameter = ((ObneNex.p7.security.PublicKeyParameter)key).GetKey();
+                keyParameter = new BouncyCastlePublicKey(new RsaKeyParameters(false,
+                    new Org.BouncyCastle.Math.BigInteger(1, parameter.Modulus),
+                    new Org.BouncyCastle.Math.BigInteger(1, parameter.Exponent))).GetKey();
+            }
+            else
+            {
+                keyParameter = ((BouncyCastlePrivateKey)key).GetKey();
+            }
+            cipher.Init(true, keyParameter);
+            encryptedData = cipher.ProcessBlock(plainText, 0, plainText.Length);
+            return encryptedData;
+        }
+
+        public Byte[] Decrypt(Byte[] cipherText, Key key)
+        {
+            IAsymmetricBlockCipher cipher = GetCipher();
+            cipher.Init(false, ((BouncyCastlePrivateKey)key).GetKey());
+            Byte[] encryptedData = cipher.ProcessBlock(cipherText, 0, cipherText.Length);
+            return encryptedData;
+        }
+
+        public KeyPair GenerateKeyPair()
+        {
+            RsaKeyPairGenerator keyPairGenerator = new RsaKeyPairGenerator();
+            RsaKeyGenerationParameters keyGenerationParameters = new RsaKeyGenerationParameters(Org.BouncyCastle.Math.BigInteger.ValueOf(0x11), new SecureRandom(), 1024, 25);
+            keyPairGenerator.Init(keyGenerationParameters);
+            Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair cipherKeyPair = keyPairGenerator.GenerateKeyPair();
+            RsaKeyParameters rsaPublicKeyParameters = (RsaKeyParameters)cipherKeyPair.Public;
+            RsaKeyParameters rsaPrivateKeyParameters = (RsaKeyParameters)cipherKeyPair.Private;
+            KeyPair keyPair = new BouncyCastleKeyPair(rsaPublicKeyParameters, rsaPrivateKeyParameters);
+            return keyPair;
+        }
+    }
+}

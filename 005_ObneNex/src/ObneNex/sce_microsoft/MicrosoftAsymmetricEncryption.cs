@@ -1,0 +1,66 @@
+using System.Security.Cryptography;
+using ObneNex.sce;
+using ObneNex.security;
+
+namespace ObneNex.sce_microsoft
+{
+    public class MicrosoftAsymmetricEncryption : AsymmetricEncryption
+    {
+
+        public MicrosoftAsymmetricEncryption()
+        {
+        }
+
+        public static MicrosoftAsymmetricEncryption Get()
+        {
+            var asymmetricEncryption = new MicrosoftAsymmetricEncryption();
+            return asymmetricEncryption;
+        }
+
+        public RSA GetCipher()
+        {
+            var param = new CspParameters();
+
+            RSA cryptor = new RSACryptoServiceProvider(param);
+
+            return cryptor;
+        }
+
+        public byte[] Encrypt(byte[] plainText, Key key)
+        {
+            var cryptor = (RSACryptoServiceProvider)GetCipher();
+            RSAParameters param;
+
+            if (key is ObneNex.p7.security.PublicKeyParameter)
+            {
+                param = ((ObneNex.p7.security.PublicKeyParameter)key).GetKey();
+            }
+            else
+            {
+                param = ((MicrosoftPrivateKey)key).GetKey();
+            }
+            cryptor.ImportParameters(param);
+            byte[] result = cryptor.Encrypt(plainText, false);
+
+            return result;
+        }
+
+        public byte[] Decrypt(byte[] cipherText, Key key)
+        {
+            var cryptor = (RSACryptoServiceProvider)GetCipher();
+            RSAParameters param = ((MicrosoftPrivateKey)key).GetKey();
+            cryptor.ImportParameters(param);
+            byte[] result = cryptor.Decrypt(cipherText, false);
+            return result;
+        }
+
+        public KeyPair GenerateKeyPair()
+        {
+            var keyGenerator = new RSACryptoServiceProvider();
+            var privateParams = keyGenerator.ExportParameters(true);
+            var publicParams = keyGenerator.ExportParameters(false);
+            var keyPair = new MicrosoftKeyPair(publicParams, privateParams);
+            return keyPair;
+        }
+    }
+}

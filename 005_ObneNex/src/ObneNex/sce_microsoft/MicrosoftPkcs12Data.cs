@@ -1,0 +1,33 @@
+using ObneNex.p7.security;
+using ObneNex.sce;
+using ObneNex.security;
+
+namespace ObneNex.sce_microsoft
+{
+
+    public class MicrosoftPkcs12Data : Pkcs12Data
+    {
+
+        private Key privateKey;
+
+        private X509Certificate cert;
+
+        public MicrosoftPkcs12Data(Key key, X509Certificate cert)
+        {
+            this.privateKey = key;
+            this.cert = cert;
+        }
+
+        public Key GetPrivateKey()
+        {
+            Key result = this.privateKey;
+            return result;
+        }
+
+        public X509Certificate GetCertificate()
+        {
+            X509Certificate result = this.cert;
+            return result;
+        }
+    }
+}

@@ -1,0 +1,58 @@
+using ObneNex.io;
+using ObneNex.p7.math;
+using ObneNex.p7.security;
+using ObneNex.sce;
+using ObneNex.security;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
+
+namespace ObneNex.sce_microsoft
+{
+    public class MicrosoftPkcs12er : Pkcs12er
+    {
+        public MicrosoftPkcs12er()
+        {
+        }
+
+        public static MicrosoftPkcs12er Get()
+        {
+            var pkcs12er = new MicrosoftPkcs12er();
+            return pkcs12er;
+        }
+
+        public Pkcs12Data Load(ObneNex.io.InputStream inputStream, string password)
+        {
+            var output = new ByteArrayOutputStream();
+            while (true)
+            {
+                int t = inputStream.read();
+                if (t < 0) break;
+                output.write(t);
+            }
+            inputStream.close();
+
+            ObneNex.p7.security.X509Certificate cert = null;
+
+            var x509cert2 = new X509Certificate2(output.toByteArray(), password, X509KeyStorageFlags.Exportable);
+            var publicKeyParameters = (RSACryptoServiceProvider)x509cert2.PublicKey.Key;
+            var publicParams = publicKeyParameters.ExportParameters(false);
+
+            var rsa = (RSACryptoServiceProvider)x509cert2.PrivateKey;
+
+            var privateParams = rsa.ExportParameters(true);
+
+            var certContent = x509cert2.GetRawCertData();
+            var subject = new X500Principal(Encoding.UTF8.GetBytes(x509cert2.Subject));
+            var issuer = new X500Principal(Encoding.UTF8.GetBytes(x509cert2.Issuer));
+            var serial = new BigInteger(Encoding.UTF8.GetBytes(x509cert2.SerialNumber));
+            var pubKey = new MicrosoftPublicKey(publicParams);
+            cert = new ObneNex.p7.security.X509Certificate(certContent, issuer, subject, serial, pubKey);
+
+            var result = new MicrosoftPkcs12Data(new MicrosoftPrivateKey(privateParams), cert);
+
+
+            return result;
+        }
+    }
+}

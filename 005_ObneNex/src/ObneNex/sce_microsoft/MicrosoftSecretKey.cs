@@ -1,0 +1,42 @@
+using System.Security.Cryptography;
+using ObneNex.security;
+
+namespace ObneNex.sce_microsoft
+{
+    public class MicrosoftSecretKey : Key, SecretKey
+    {
+
+        private byte[] key;
+
+        public MicrosoftSecretKey()
+        {
+            var keyGenerator = new TripleDESCryptoServiceProvider();
+            keyGenerator.GenerateIV();
+            keyGenerator.GenerateKey();
+            this.key = keyGenerator.Key;
+        }
+
+        public MicrosoftSecretKey(byte[] dataKey)
+        {
+            this.key = dataKey;
+        }
+
+        public string GetAlgorithm()
+        {
+            string algorithm = cc.aao(1183841748);
+            return algorithm;
+        }
+
+        public string GetFormat()
+        {
+            string format = cc.aao(1183836566);
+            return format;
+        }
+
+        public byte[] GetEncoded()
+        {
+            var result = this.key;
+            return result;
+        }
+    }
+}
