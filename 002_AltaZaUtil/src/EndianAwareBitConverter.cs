@@ -43,7 +43,7 @@ namespace AltaZa.Util
         /// </summary>
         private static UInt64 ToValue(Byte[] input, Endian inputEndian)
         {
-            return inputEndian == Endian.BigEndian
+            return inputEndian == Endian.Big
                 ? GetBigEndianValue(input)
                 : GetLittleEndianValue(input);
         }
@@ -112,7 +112,7 @@ namespace AltaZa.Util
         #region Private methods
         private static Byte[] ToByte(UInt64 input, Endian outputEndian, Int32 outputByteCount)
         {
-            return outputEndian == Endian.BigEndian
+            return outputEndian == Endian.Big
                 ? GetBigEndianBytes(input, outputByteCount)
                 : GetLittleEndianBytes(input, outputByteCount);
         }

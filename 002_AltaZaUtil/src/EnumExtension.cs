@@ -7,7 +7,7 @@ namespace AltaZa.Util
 {
     public static class EnumExtension
     {
-        public static bool TryParse<TEnum>(string value, bool ignoreCase, out TEnum result) where TEnum : struct
+        public static bool TryParse<TEnum>(this string value, bool ignoreCase, out TEnum result) where TEnum : struct
         {
             // result stays default(TEnum) whenever this returns false.
             result = default(TEnum);

@@ -24,7 +24,7 @@ namespace AltaZa.Util
                 throw new ArgumentException(String.Format("{0} value too large to convert to Packed BCD", numeric));
             }
 
-            return Numeric2PackedBcd((UInt32)numeric)[0];
+            return Numeric2PackedBcd((UInt32)numeric)[3];
         }
 
         /// <summary>

@@ -137,12 +137,12 @@ namespace AltaZa.VCard
                         contentLine.TypeParameterLanguage =  attributeStringSplit[1].ToUpper();
                         break;
                     case "ENCODING":
-                        if (!attributeStringSplit[1].TryParse(true, ref typeParameterEncoding))
+                        if (!attributeStringSplit[1].TryParse(true, out typeParameterEncoding))
                             throw new VCardException("Invalid type parameter encoding");                           
                         contentLine.TypeParameterEncoding = typeParameterEncoding;
                         break;
                     case "VALUE":
-                        if (!attributeStringSplit[1].TryParse(true, ref typeParameterValue))
+                        if (!attributeStringSplit[1].TryParse(true, out typeParameterValue))
                             throw new VCardException("Invalid type parameter value");
                         contentLine.TypeParameterValue = typeParameterValue;
                         break;

@@ -138,7 +138,7 @@ namespace AltaZa.VCard
                     ContentLine = new VCardVer3ContentLine
                     {
                         ProfileTypeName = VCardVer3ProfileTypeName.Photo,
-                        TypeParameterEncoding = contactPhoto.IsInBinaryFormat ? VCardVer3ParameterTypeEncoding.Base64 : VCardVer3ParameterTypeEncoding.None,
+                        TypeParameterEncoding = contactPhoto.IsInBinaryFormat ? VCardVer3ParameterTypeEncoding.B : VCardVer3ParameterTypeEncoding.None,
                         TypeParameterValue = contactPhoto.IsInBinaryFormat ? VCardVer3ParameterTypeValue.None : VCardVer3ParameterTypeValue.Uri,
                         ProfileTypeType = !string.IsNullOrEmpty(contactPhoto.Type) ? new CommaDelimitedStringCollection { contactPhoto.Type } : new CommaDelimitedStringCollection(),
                         ProfileTypeValue = contactPhoto.IsInBinaryFormat ? VCardVer3ValueBuilder.FromBinaryValue(contactPhoto.Bytes) : VCardVer3ValueBuilder.FromUriValue(contactPhoto.Url)
@@ -471,7 +471,7 @@ namespace AltaZa.VCard
         void AddBuilder_XGENDER(VCardContact contact, VCardVer3Builder builder)
         {
             // The gender is written as the enum member name.
-            if (contact.Gender == VCardGender.None) return;
+            if (contact.Gender == VCardGender.Unknown) return;
             builder.ContentLines.Add(new VCardVer3ContentLineBuilder
             {
                 ContentLine = new VCardVer3ContentLine
