@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using AltaZa.Encryption.Mivatra;
 using AltaZa.Util;
 using AltaZa.VCard;
 
@@ -16,8 +17,9 @@ internal static class Program
             case "util": Util(args[1]); return 0;
             case "enum": Enum(args[1]); return 0;
             case "vcard": VCard(args[1]); return 0;
+            case "mivatra": Mivatra(args[1], args[2]); return 0;
             default:
-                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf>");
+                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file>");
                 return 2;
         }
     }
@@ -54,6 +56,44 @@ internal static class Program
                     contact.EmailAddresses.Count, contact.BirthDate == null ? "?" : contact.BirthDate.DateTime.ToShortDateString());
                 new VCardVer3Writer(Console.Out).Write(contact);
             }
+        }
+    }
+
+    // 007: writes a Mivatra Lite 1.0 file holding the content in 1024-byte chunks, then reads it back.
+    private static void Mivatra(string outFile, string contentFile)
+    {
+        var content = File.ReadAllBytes(contentFile);
+        var text = System.Text.Encoding.ASCII;
+        using (var output = File.Create(outFile))
+        {
+            var writer = new MivatraLiteWriterVer1pt0(output);
+            writer.Write(MivatraData.GetWriteHeaderData(MivatraParam.SGNCount, 0));
+            writer.Write(MivatraData.GetWriteHeaderData(MivatraParam.SignerCertCount, 0));
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.ContentEncAlgoId, text.GetBytes("none")));
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.EncAlgoParam, new byte[0]));
+            for (int offset = 0; ; offset += 1024)
+            {
+                var chunk = content.Skip(offset).Take(1024).ToArray();
+                writer.Write(MivatraData.GetWritePartialContentData(MivatraParam.EncContentData, chunk, offset, offset + 1024 >= content.Length));
+                if (offset + 1024 >= content.Length) break;
+            }
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.HashAlgoId, text.GetBytes("SHA-256")));
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.EncContentDataHash,
+                System.Security.Cryptography.SHA256.Create().ComputeHash(content)));
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.CEKEncAlgoId, text.GetBytes("none")));
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.CEKEncAlgoParam, new byte[0]));
+            writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.EncCEK, new byte[0]));
+        }
+        using (var input = File.OpenRead(outFile))
+        {
+            var reader = new MivatraLiteReaderVer1pt0(input);
+            foreach (var header in new[] { MivatraParam.FullFormatVersion, MivatraParam.FileSize, MivatraParam.HeaderSize,
+                MivatraParam.SGNCount, MivatraParam.SignerCertCount, MivatraParam.EncContentDataLen, MivatraParam.HashAlgoIdLen })
+            {
+                Console.WriteLine("{0}: {1}", header, reader.Read(MivatraData.GetReadCompleteData(header)).HeaderValue);
+            }
+            var back = reader.Read(MivatraData.GetReadCompleteData(MivatraParam.EncContentData)).ContentValue;
+            Console.WriteLine("content matched: " + back.SequenceEqual(content));
         }
     }
 }

@@ -5,7 +5,7 @@ namespace AltaZa.Encryption.Mivatra
 	using System.Security.Cryptography;
 	using System.Collections.Generic;
 
-	public abstract class MivatraLiteVer1pt0 : MivatraFile
+	public abstract partial class MivatraLiteVer1pt0 : MivatraFile
 	{
 		#region New added class variables
 		protected Dictionary<InternalFileParamType, FileParamInfo> _paramInfo;
