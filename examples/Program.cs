@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using AltaZa.Crypto.Common;
+using AltaZa.Crypto.Engine;
+using AltaZa.Crypto.Operation;
 using AltaZa.Encryption.Mivatra;
 using AltaZa.Util;
 using AltaZa.VCard;
@@ -18,8 +21,9 @@ internal static class Program
             case "enum": Enum(args[1]); return 0;
             case "vcard": VCard(args[1]); return 0;
             case "mivatra": Mivatra(args[1], args[2]); return 0;
+            case "crypto": return Crypto(args[1]) ? 0 : 1;
             default:
-                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file>");
+                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file> | crypto <file>");
                 return 2;
         }
     }
@@ -95,5 +99,41 @@ internal static class Program
             var back = reader.Read(MivatraData.GetReadCompleteData(MivatraParam.EncContentData)).ContentValue;
             Console.WriteLine("content matched: " + back.SequenceEqual(content));
         }
+    }
+
+    // 001: a self-signed key pair, the file encrypted and signed for it, then decrypted and checked.
+    private static bool Crypto(string path)
+    {
+        var certificate = new MemoryStream();
+        var pkcs12 = new MemoryStream();
+        var pair = new SelfSignedKeyPair();
+        pair.InitCrypto(AsymmetricAlgorithmId.RSA, Provider.ALL_IN_ONE_JAVA, 2048);
+        pair.InitX509("CN=Example", new byte[] { 1 }, DateTime.Now, DateTime.Now.AddYears(1), "CN=Example", SignatureId.SHA256_WITH_RSA, false);
+        pair.InitPkcs12("example", "password");
+        pair.Generate(certificate, pkcs12);
+        var recipient = PfxOrX509ContentRetrieval.GetX509Content(Provider.MICROSOFT, new MemoryStream(certificate.ToArray()));
+        var own = PfxOrX509ContentRetrieval.GetPfxContent(Provider.MICROSOFT, new MemoryStream(pkcs12.ToArray()), "password");
+        Console.WriteLine("certificate: " + recipient.X509Cert.Subject + ", " + certificate.Length + " bytes DER");
+
+        var options = new CryptoOptions(CryptoOption.SINGLE_RECIPIENT | CryptoOption.SIGNED);
+        var crypto = new CryptoContainer(new MultipleCryptoProvider(Provider.MICROSOFT), SymmetricAlgorithmId.AES_256,
+            SymmetricEngineSpec.AES_CBC_PKCS7, AsymmetricEngineSpec.RSA_PKCS1, DigestId.SHA256, SignatureId.SHA256_WITH_RSA);
+        MemoryStream iv = new MemoryStream(), data = new MemoryStream(), hash = new MemoryStream(), key = new MemoryStream(), signature = new MemoryStream();
+        var encryptor = Encryptor.GetInstance(options);
+        using (var input = File.OpenRead(path))
+        {
+            encryptor.Init(new EncryptorInputContainer(recipient.PubKey, own.PteKey, input), new EncryptorOutputContainer(iv, data, hash, key, signature), crypto);
+            encryptor.Encrypt();
+        }
+        Console.WriteLine("encrypted: {0} bytes, wrapped key {1} bytes, signature {2} bytes", data.ToArray().Length, key.ToArray().Length, signature.ToArray().Length);
+
+        var output = new MemoryStream();
+        var decryptor = Decryptor.GetInstance(options);
+        decryptor.Init(new DecryptorInputContainer(own.PubKey, own.PteKey, new MemoryStream(iv.ToArray()), new MemoryStream(key.ToArray()),
+            new MemoryStream(data.ToArray()), new MemoryStream(hash.ToArray()), new MemoryStream(signature.ToArray())), output, crypto);
+        bool successful = decryptor.DecryptSuccessful();
+        bool matched = output.ToArray().SequenceEqual(File.ReadAllBytes(path));
+        Console.WriteLine("decrypted and verified: {0}; matched the file: {1}", successful, matched);
+        return successful && matched;
     }
 }

@@ -74,9 +74,9 @@ namespace AltaZa.Crypto.Operation
                 throw new ArgumentNullException();
             }
 
-            // The sender key and signature writer are required only when WithSignature is set;
+            // The sender key and signature writer are required only when SIGNED is set;
             // otherwise they may be null.
-            hasCorrectInit = !_option.HasFlag(CryptoOption.WithSignature) || (_senderPteKey != null && _signedDigest != null);
+            hasCorrectInit = !_option.HasFlag(CryptoOption.SIGNED) || (_senderPteKey != null && _signedDigest != null);
             if (!hasCorrectInit)
             {
                 throw new ArgumentNullException();
@@ -105,7 +105,7 @@ namespace AltaZa.Crypto.Operation
             // The IV is written in plain form so the reader can start decryption.
             _header.Write(iv.IV, 0, iv.IV.Length);
             _header.Close();
-            _symetricCrypto.Init(OperationMode.Encrypt, skey, iv);
+            _symetricCrypto.Init(OperationMode.ENCRYPT_MODE, skey, iv);
 
             return skey;
         }
@@ -138,7 +138,7 @@ namespace AltaZa.Crypto.Operation
 
         private void encryptKey(ISecretKey skey)
         {
-            _asymetricCrypto.Init(OperationMode.Encrypt, _receiverPubKey);
+            _asymetricCrypto.Init(OperationMode.ENCRYPT_MODE, _receiverPubKey);
             // Only the raw session key is encrypted to the recipient. The IV is not part of it.
             byte[] encryptedKey = _asymetricCrypto.Encrypt(skey.RawKey);
             _encryptedFileContent.Write(encryptedKey, 0, encryptedKey.Length);
@@ -147,7 +147,7 @@ namespace AltaZa.Crypto.Operation
 
         private void encryptSignature(byte[] value)
         {
-            if (!_option.HasFlag(CryptoOption.WithSignature))
+            if (!_option.HasFlag(CryptoOption.SIGNED))
             {
                 return;
             }
