@@ -7,6 +7,7 @@ using AltaZa.Crypto.Operation;
 using AltaZa.Encryption.Mivatra;
 using AltaZa.Util;
 using AltaZa.VCard;
+using SharpSetup.Base;
 
 /// <summary>
 /// One short example per library part, chosen by the first argument.
@@ -22,8 +23,9 @@ internal static class Program
             case "vcard": VCard(args[1]); return 0;
             case "mivatra": Mivatra(args[1], args[2]); return 0;
             case "crypto": return Crypto(args[1]) ? 0 : 1;
+            case "setup": Setup(args.Skip(1).ToArray()); return Environment.ExitCode;
             default:
-                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file> | crypto <file>");
+                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file> | crypto <file> | setup [culture] key=value ...");
                 return 2;
         }
     }
@@ -135,5 +137,18 @@ internal static class Program
         bool matched = output.ToArray().SequenceEqual(File.ReadAllBytes(path));
         Console.WriteLine("decrypted and verified: {0}; matched the file: {1}", successful, matched);
         return successful && matched;
+    }
+
+    // 006: a minimal setup program; from a folder named after a Guid it reruns itself from a temporary copy.
+    private static void Setup(string[] args)
+    {
+        SetupHelper.Install += (sender, e) =>
+        {
+            foreach (var option in SetupHelper.CommandLineOptions)
+                Console.WriteLine("{0} = {1}", option.Key, option.Value);
+            Console.WriteLine("installation mode: " + SetupHelper.InstallationModeFromCommandLine);
+        };
+        SetupHelper.Initialize(args);
+        SetupHelper.StartInstallation();
     }
 }
