@@ -7,6 +7,11 @@ using AltaZa.Crypto.Operation;
 using AltaZa.Encryption.Mivatra;
 using AltaZa.Util;
 using AltaZa.VCard;
+using ObneNex.p7.security;
+using ObneNex.sce;
+using ObneNex.sce_bouncycastle;
+using ObneNex.sce_microsoft;
+using ObneNex.scc_sf;
 using SharpSetup.Base;
 
 /// <summary>
@@ -24,8 +29,9 @@ internal static class Program
             case "mivatra": Mivatra(args[1], args[2]); return 0;
             case "crypto": return Crypto(args[1]) ? 0 : 1;
             case "setup": Setup(args.Skip(1).ToArray()); return Environment.ExitCode;
+            case "obnenex": return ObneNex(args[1]) ? 0 : 1;
             default:
-                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file> | crypto <file> | setup [culture] key=value ...");
+                Console.Error.WriteLine("usage: Examples.exe util <number 0-99999> | enum <flags int> | vcard <file.vcf> | mivatra <out-file> <content-file> | crypto <file> | setup [culture] key=value ... | obnenex <file>");
                 return 2;
         }
     }
@@ -150,5 +156,55 @@ internal static class Program
         };
         SetupHelper.Initialize(args);
         SetupHelper.StartInstallation();
+    }
+
+    // 005: the file encrypted with TripleDES under a key wrapped with RSA, by both implementations;
+    // its SHA-1 digest; and an SF (Mivatra) file of it, written and read back.
+    private static bool ObneNex(string path)
+    {
+        var content = File.ReadAllBytes(path);
+        bool matched = true;
+        var microsoftPair = MicrosoftAsymmetricEncryption.Get().GenerateKeyPair();
+        var bouncyCastlePair = BouncyCastleAsymmetricEncryption.Get().GenerateKeyPair();
+        var implementations = new[]
+        {
+            Tuple.Create("Microsoft", (SymmetricEncryption)MicrosoftSymmetricEncryption.Get(), (AsymmetricEncryption)MicrosoftAsymmetricEncryption.Get(),
+                microsoftPair.GetPrivate(), new PublicKeyParameter(((MicrosoftPublicKey)microsoftPair.GetPublic()).GetKey())),
+            Tuple.Create("BouncyCastle", (SymmetricEncryption)BouncyCastleSymmetricEncryption.Get(), (AsymmetricEncryption)BouncyCastleAsymmetricEncryption.Get(),
+                bouncyCastlePair.GetPrivate(), new PublicKeyParameter(Org.BouncyCastle.Security.DotNetUtilities.ToRSAParameters(
+                    (Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters)((BouncyCastlePublicKey)bouncyCastlePair.GetPublic()).GetKey()))),
+        };
+        foreach (var implementation in implementations)
+        {
+            var key = implementation.Item2.GenerateSecretKey();
+            var encrypted = new ObneNex.io.ByteArrayOutputStream();
+            implementation.Item2.Encrypt(new ObneNex.io.FileInputStream(new ObneNex.io.File(path)), encrypted, key);
+            var wrappedKey = implementation.Item3.Encrypt(key.GetEncoded(), implementation.Item5);
+            var unwrappedKey = new MicrosoftSecretKey(implementation.Item3.Decrypt(wrappedKey, implementation.Item4));
+            var decrypted = implementation.Item2.Decrypt(encrypted.toByteArray(), unwrappedKey);
+            Console.WriteLine("{0}: {1} bytes TripleDES, key wrapped in {2} bytes RSA, decrypted matches: {3}", implementation.Item1,
+                encrypted.toByteArray().Length, wrappedKey.Length, decrypted.SequenceEqual(content));
+            matched &= decrypted.SequenceEqual(content);
+        }
+        Console.WriteLine("SHA-1: " + BitConverter.ToString(MicrosoftDigester.Get().UpdateAndDigest(new ObneNex.io.File(path))));
+
+        var secretKey = MicrosoftSymmetricEncryption.Get().GenerateSecretKey();
+        var all = new SFAll(new[] { new SFRecipientInfo(null, null, implementations[0].Item3.Encrypt(secretKey.GetEncoded(), implementations[0].Item5)) },
+            new[] { new SFSignerInfo(null, null, new byte[0]) }, new ObneNex.io.File(path), secretKey, MicrosoftSymmetricEncryption.Get());
+        using (var sf = File.Create(path + ".sf"))
+            all.startEncryptData(new MivatraLiteWriterVer1pt0(sf));
+        using (var sf = File.OpenRead(path + ".sf"))
+        {
+            var reader = SFReader.load(new MivatraLiteReaderVer1pt0(sf));
+            var key = new MicrosoftSecretKey(implementations[0].Item3.Decrypt(reader.GetRecipientInfos()[0].GetEncryptedKey(), implementations[0].Item4));
+            reader.SetAlgorithms(MicrosoftSymmetricEncryption.Get(), MicrosoftDigester.Get());
+            var plain = new ObneNex.io.ByteArrayOutputStream();
+            var digest = new byte[1];
+            reader.StartReadData(key, plain, ref digest);
+            Console.WriteLine("SF file {0}.sf: {1} bytes, read back matches: {2}, SHA-1 {3}", path, new FileInfo(path + ".sf").Length,
+                plain.toByteArray().SequenceEqual(content), BitConverter.ToString(digest));
+            matched &= plain.toByteArray().SequenceEqual(content);
+        }
+        return matched;
     }
 }

@@ -1,13 +1,14 @@
 using ObneNex.p7.asn1;
 using ObneNex.p7.math;
 using ObneNex.p7.security;
+using ObneNex.scc;
 
 namespace ObneNex.scc_p7
 {
 	/// <summary>
 	/// Signer info of SCC/P7 format
 	/// </summary>
-	public class P7SignerInfo : cb
+	public class P7SignerInfo : SignerInfo
 	{
 		/// <param name="cert">X509 format certificate of sender who encrypted the data. Must be able to get issuer, serial number 
 		/// and rsa public key from this certificate</param>

@@ -7,11 +7,9 @@ using ObneNex.p7.util;
 using ObneNex.scc;
 using ObneNex.scc.utils;
 using ObneNex.sce;
-using ObneNex.sce.utils;
 using ObneNex.security;
 using AltaZa.Encryption.Mivatra;
 using ObneNex.p7.math;
-using AltaZa.Encryption.Mivatra.Security;
 
 namespace ObneNex.scc_sf
 {

@@ -1,6 +1,5 @@
 using System;
 using ObneNex.io;
-using ObneNex.p7.io;
 using ObneNex.p7.lang;
 using ObneNex.p7.math;
 using ObneNex.p7.security;
@@ -8,10 +7,8 @@ using ObneNex.p7.util;
 using ObneNex.scc;
 using ObneNex.scc.utils;
 using ObneNex.sce;
-using ObneNex.sce.utils;
 using ObneNex.security;
 using AltaZa.Encryption.Mivatra;
-using AltaZa.Encryption.Mivatra.Security;
 
 namespace ObneNex.scc_sf
 {

@@ -1,6 +1,5 @@
 using System;
 using ObneNex.io;
-using ObneNex.p7.io;
 using ObneNex.p7.security;
 using ObneNex.p7.util;
 using ObneNex.scc;

@@ -1,5 +1,6 @@
 using ObneNex.p7.math;
 using ObneNex.p7.security;
+using ObneNex.scc;
 
 namespace ObneNex.scc_sf
 {

@@ -44,6 +44,7 @@ namespace ObneNex.sce_bouncycastle
             var cipher = GetBlockCipher();
             var outByteArray = new byte[plainText.Length];
             int processSize = cipher.ProcessBytes(plainText, 0, plainText.Length, outByteArray, 0);
+            Array.Resize(ref outByteArray, processSize);
             byte[] result = outByteArray;
             return result;
         }
@@ -118,6 +119,7 @@ namespace ObneNex.sce_bouncycastle
             var cipher = GetBlockCipher();
             var outByteArray = new byte[cipherText.Length];
             int processSize = cipher.ProcessBytes(cipherText, 0, cipherText.Length, outByteArray, 0);
+            Array.Resize(ref outByteArray, processSize);
 
             byte[] result = outByteArray;
             return result;

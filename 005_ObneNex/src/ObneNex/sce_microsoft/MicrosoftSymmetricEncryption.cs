@@ -148,10 +148,6 @@ using ObneNex.io;
                     break;
                 }
                 int count = blockCipher.TransformBlock(buffer, 0, dstOffset, dstBuffer, 0);
-                if ((count == 0) && (dstOffset != 0))
-                {
-                    count = blockCipher.TransformBlock(buffer, 0, dstOffset, dstBuffer, 0);
-                }
                 plainTextSize += count;
                 stream2.write(dstBuffer, 0, count);
             }

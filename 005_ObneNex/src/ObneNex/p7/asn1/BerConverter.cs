@@ -264,7 +264,7 @@ namespace ObneNex.p7.asn1
 						
 						if (Tags.isKnownTag (header)) {
 							Type type = Tags.getType (header);
-							element = (Asn1Element) Activator.CreateInstance(type /*element type*/, true/*header or no header*/);
+							element = (Asn1Element) Activator.CreateInstance(type /*element type*/, new object[] { true /*header or no header*/ });
 						}
 						else {
 							element = new Asn1CustomConstructed (header, true);
@@ -277,7 +277,7 @@ namespace ObneNex.p7.asn1
 						if (Tags.isKnownTag (header)) {
 							Type type = Tags.getType (header);
 
-							endElement = (Asn1Element) Activator.CreateInstance(type /*element type*/, false/*header or no header*/);
+							endElement = (Asn1Element) Activator.CreateInstance(type /*element type*/, new object[] { false /*header or no header*/ });
 						}
 						else {
 							endElement = new Asn1CustomConstructed (header, false);
