@@ -19,24 +19,11 @@ namespace AltaZa.Encryption.Mivatra
         /// </summary>
         protected void PumpContentIntoDictionary()
         {
-            var contents = new[]
+            // Each content's length header is numbered 100 below it (EncCEK 307, EncCEKLen 207).
+            for (var type = InternalFileParamType.ContentEncAlgoId; type <= InternalFileParamType.SignerCert; type++)
             {
-                InternalFileParamType.ContentEncAlgoId, InternalFileParamType.EncAlgoParam, InternalFileParamType.EncContentData,
-                InternalFileParamType.HashAlgoId, InternalFileParamType.EncContentDataHash, InternalFileParamType.CEKEncAlgoId,
-                InternalFileParamType.CEKEncAlgoParam, InternalFileParamType.EncCEK, InternalFileParamType.SGNAlgoId,
-                InternalFileParamType.SGNData, InternalFileParamType.SignerCert
-            };
-            var headers = new[]
-            {
-                InternalFileParamType.ContentEncAlgoIdLen, InternalFileParamType.EncAlgoParamLen, InternalFileParamType.EncContentDataLen,
-                InternalFileParamType.HashAlgoIdLen, InternalFileParamType.EncContentDataHashLen, InternalFileParamType.CEKEncAlgoIdLen,
-                InternalFileParamType.CEKEncAlgoParamLen, InternalFileParamType.EncCEKLen, InternalFileParamType.SGNAlgoIdLen,
-                InternalFileParamType.SGNDataLen, InternalFileParamType.SignerCertDataLen
-            };
-            for (int i = 0; i < contents.Length; i++)
-            {
-                var next = i + 1 < contents.Length ? contents[i + 1] : InternalFileParamType.NotUsed;
-                _paramInfo.Add(contents[i], new FileParamInfo(InfoType.Content, 0, Status.NotReady, headers[i], next));
+                var next = type < InternalFileParamType.SignerCert ? type + 1 : InternalFileParamType.NotUsed;
+                _paramInfo.Add(type, new FileParamInfo(InfoType.Content, 0, Status.NotReady, type - 100, next));
             }
         }
 

@@ -20,8 +20,8 @@ namespace AltaZa.Crypto.Engine
 	/// </summary>
 	public sealed class X509GeneratorCrypto
 	{
+		private const string SignatureAlgorithm = "SHA256WITHRSA"; // SignatureId.SHA256_WITH_RSA, the only one
 		private readonly X509V3CertificateGenerator generator_ = new X509V3CertificateGenerator();
-		private string signatureAlgorithm_;
 
 		private X509GeneratorCrypto()
 		{
@@ -44,12 +44,11 @@ namespace AltaZa.Crypto.Engine
 			generator_.SetSubjectDN(new X509Name(subject));
 			generator_.SetPublicKey(ProviderSupport.ToBouncyCastle(pubKey));
 			generator_.AddExtension(X509Extensions.BasicConstraints, true, new BasicConstraints(isCa));
-			signatureAlgorithm_ = "SHA256WITHRSA";
 		}
 
 		public X509Certificate Generate(IPteKey pteKey)
 		{
-			var certificate = generator_.Generate(new Asn1SignatureFactory(signatureAlgorithm_, ProviderSupport.ToBouncyCastle(pteKey)));
+			var certificate = generator_.Generate(new Asn1SignatureFactory(SignatureAlgorithm, ProviderSupport.ToBouncyCastle(pteKey)));
 			return new X509Certificate(certificate.GetEncoded());
 		}
 	}
