@@ -52,7 +52,7 @@ namespace Security.Tests
         public void FileReadsBackFieldByField(int sgnCount, int signerCertCount, int headerSize)
         {
             var file = WriteFile(sgnCount, signerCertCount, 1000);
-            Assert.Equal(new byte[] { 0x53, 0x4C }, file.Take(2));
+            Assert.Equal(new byte[] { 0x53, 0x4C, 0, 0, (byte)(file.Length >> 8), (byte)file.Length }, file.Take(6));
             var reader = new MivatraLiteReaderVer1pt0(new MemoryStream(file));
             foreach (var param in Contents.Reverse().Where(p => (sgnCount == 1 || p < MivatraParam.SGNAlgoId) && (signerCertCount == 1 || p != MivatraParam.SignerCert)))
             {

@@ -54,7 +54,7 @@ namespace Security.Tests
         [Fact]
         public void OptionGettersModesAndMsiProperties()
         {
-            SetupHelper.Initialize(new[] { "get.flag=TRUE", "get.number=42", "sssp.afterreboot=2", "sssp.installationmode=reinstall", "MSI.Target=/opt/x", "msi.lower=y" });
+            SetupHelper.Initialize(new[] { "get.flag=TRUE", "noseparator", "get.number=42", "sssp.afterreboot=2", "sssp.installationmode=reinstall", "MSI.Target=/opt/x", "msi.lower=y" });
             Assert.Equal("fallback", SetupHelper.GetCommandLineOption("get.missing", "fallback"));
             Assert.True(SetupHelper.GetCommandLineOption("get.flag", false));
             Assert.False(SetupHelper.GetCommandLineOption("get.missing", false));
@@ -128,6 +128,8 @@ namespace Security.Tests
                 Assert.Equal("16 kB", SetupHelper.PrettySpace(16384));
                 Assert.Equal("1.5 kB", SetupHelper.PrettySpace(1536));
                 Assert.Equal("999 B", SetupHelper.PrettySpace(999));
+                Assert.Equal("100 B", SetupHelper.PrettySpace(100));
+                Assert.Equal("200 kB", SetupHelper.PrettySpace(204800));
                 Assert.Equal("1.18 MB", SetupHelper.PrettySpace(1234567));
             }
             finally
@@ -142,11 +144,12 @@ namespace Security.Tests
         {
             var data = Enumerable.Repeat((byte)0x11, 2500).ToArray();
             data[1500] = 0xAB; data[1501] = 0xCD;          // separator
-            data[100] = 0xEE; data[2100] = 0xEE;           // pattern before and after it
+            data[100] = 0xEE; data[1497] = 0xEE; data[2100] = 0xEE;   // pattern before and after it
             var stream = new MemoryStream(data) { Position = 5 };
             Assert.Equal(2100, StreamSeeker.FindOffset(stream, new byte[] { 0xAB, 0xCD }, new byte[] { 0xEE }));
             Assert.Equal(5, stream.Position);
             Assert.Equal(-1, StreamSeeker.FindOffset(stream, new byte[] { 0x01, 0x02 }, new byte[] { 0xEE }));
+            Assert.Equal(-1, StreamSeeker.FindOffset(stream, new byte[] { 0xAB, 0xCD }, new byte[] { 0x77 }));
         }
 
         [Fact]

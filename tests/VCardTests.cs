@@ -75,12 +75,33 @@ namespace Security.Tests
             Assert.Equal(contact.DeliveryAddresses, back.DeliveryAddresses);
             Assert.Equal(contact.DeliveryLabels, back.DeliveryLabels);
             Assert.Equal(contact.Photos, back.Photos);
+            Assert.Equal(2, new System.Collections.Generic.HashSet<VCardPhoto>(contact.Photos.Concat(back.Photos)).Count);
             Assert.Equal(contact.Websites, back.Websites);
             Assert.Equal(contact.Notes, back.Notes);
             Assert.Equal(contact.BirthDate.DateTime, back.BirthDate.DateTime);
             Assert.Equal(contact.RevisionDate.DateTime, back.RevisionDate.DateTime);
             Assert.Equal(contact.TimeZone.UtcOffset, back.TimeZone.UtcOffset);
             Assert.Equal(contact.Gender, back.Gender);
+        }
+
+        [Fact]
+        public void GeoKeepsDotDecimalMarkInAnyCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var contact = Read(Cards)[0];
+                Assert.Equal(39.78, contact.GeoCoordinate.Latitude);
+                var buffer = new MemoryStream();
+                using (var writer = new StreamWriter(buffer, new System.Text.UTF8Encoding(false)))
+                    new VCardVer3Writer(writer).Write(contact);
+                Assert.Contains("GEO:39.78;-89.65", System.Text.Encoding.UTF8.GetString(buffer.ToArray()));
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
         }
 
         [Theory]

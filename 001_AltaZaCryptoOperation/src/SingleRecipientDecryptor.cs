@@ -171,6 +171,7 @@ namespace AltaZa.Crypto.Operation
 				}
 				WriteNDigest(symEngine_.DecryptIncomplete(buffer, 0, read));
 			}
+			inputEncData_.Close();
 			// DecryptComplete flushes the last buffered block, so its result has to be written and
 			// hashed too.
 			WriteNDigest(symEngine_.DecryptComplete());

@@ -63,7 +63,7 @@ namespace AltaZa.VCard
         public override int GetHashCode()
         {
             return IsInBinaryFormat
-                       ? Bytes.GetHashCode()
+                       ? Bytes.Aggregate(17, (hash, b) => hash * 31 + b)
                        : Url.GetHashCode();
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Specialized;
 using System.Linq;
 using AltaZa.Util;
@@ -109,9 +110,8 @@ namespace AltaZa.VCard
 
         public static String FromGeoValue(GeoCoordinate geoCoordinate)
         {
-            // ToString uses the current culture, so a comma decimal separator can appear in the
-            // result.
-            return geoCoordinate.Latitude.ToString() + ";" + geoCoordinate.Longitude.ToString();
+            // The invariant culture writes a dot as decimal mark, as the reader expects.
+            return geoCoordinate.Latitude.ToString(CultureInfo.InvariantCulture) + ";" + geoCoordinate.Longitude.ToString(CultureInfo.InvariantCulture);
         }
 
         public static String FromPhoneNumberValue(String phoneNumber)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Specialized;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -101,14 +102,14 @@ namespace AltaZa.VCard {
             }
         }
         /// <summary>
-        /// Expects exactly "latitude;longitude"; numbers are parsed with the current culture.
+        /// Expects exactly "latitude;longitude"; numbers have a dot as decimal mark, whatever the culture.
         /// </summary>
         public static GeoCoordinate ToGeoValue(string geoCoordinate) {
             double latitude, longitude;
             var array = geoCoordinate.Split(new[] { ';' });
             if (array.Length != 2) throw new VCardException("Failed to parse profile type value (GeoCoordinate)");
-            if (!Double.TryParse(array[0], out latitude )) throw new VCardException("Failed to parse profile type value (GeoCoordinate)");
-            if (!Double.TryParse(array[1], out longitude)) throw new VCardException("Failed to parse profile type value (GeoCoordinate)");
+            if (!Double.TryParse(array[0], NumberStyles.Float, CultureInfo.InvariantCulture, out latitude )) throw new VCardException("Failed to parse profile type value (GeoCoordinate)");
+            if (!Double.TryParse(array[1], NumberStyles.Float, CultureInfo.InvariantCulture, out longitude)) throw new VCardException("Failed to parse profile type value (GeoCoordinate)");
 
             return new GeoCoordinate(latitude, longitude);
         }

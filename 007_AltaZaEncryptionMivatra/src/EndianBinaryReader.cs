@@ -111,7 +111,7 @@ namespace AltaZa.Encryption.Mivatra
             // The same Endian value picks the same byte order as the writer's GetBytes, so written
             // values read back unchanged.
             bool is_big_endian = !(endian == Endian.Little);
-            if (!is_big_endian)
+            if (is_big_endian)
             {
                 result = ReadMostSignificantFirst(byteCount);
             }

@@ -78,7 +78,7 @@ namespace AltaZa.Encryption.Mivatra
             // This must pick the same order as the reader's ReadUnsigned for the same Endian
             // value, or written data will not read back.
             bool is_big_endian = !(endian == Endian.Little);
-            if (!is_big_endian)
+            if (is_big_endian)
             {
                 result = GetBytesMostSignificantFirst(value, byteCount);
             }

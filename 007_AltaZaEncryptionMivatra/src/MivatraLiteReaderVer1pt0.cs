@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using AltaZa.Util;
 
 namespace AltaZa.Encryption.Mivatra
 {
@@ -13,7 +14,7 @@ namespace AltaZa.Encryption.Mivatra
 
         public MivatraLiteReaderVer1pt0(Stream input)
         {
-            _reader = new EndianBinaryReader(input);
+            _reader = new EndianBinaryReader(input, Endian.Big);
             _paramInfo = new Dictionary<InternalFileParamType, FileParamInfo>();
             PumpHeaderIntoDictionary();
             PumpContentIntoDictionary();

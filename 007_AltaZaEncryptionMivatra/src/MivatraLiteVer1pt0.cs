@@ -355,7 +355,7 @@ namespace AltaZa.Encryption.Mivatra
 			// Only index 0 is accepted, matching the single entry each count header allows in this
 			// version.
 			if (index != 0)
-				throw new ArgumentOutOfRangeException(MivatraMsg.IndexMustBe0);
+				throw new ArgumentOutOfRangeException("index", MivatraMsg.IndexMustBe0);
 		}
 
 		protected static void ValidateNoCancellation(bool operationCancelled)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using AltaZa.Util;
 
 namespace AltaZa.Encryption.Mivatra
 {
@@ -17,7 +18,7 @@ namespace AltaZa.Encryption.Mivatra
 
         public MivatraLiteWriterVer1pt0(Stream output)
         {
-            _writer = new EndianBinaryWriter(output);
+            _writer = new EndianBinaryWriter(output, Endian.Big);
             _paramInfo = new Dictionary<InternalFileParamType, FileParamInfo>();
             PumpHeaderIntoDictionary();
             PumpContentIntoDictionary();

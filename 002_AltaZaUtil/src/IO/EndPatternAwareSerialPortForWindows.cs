@@ -7,7 +7,7 @@ using System.Threading;
 namespace AltaZa.Util.IO
 {
     /// <summary>
-    /// Collects bytes from DataReceived into ReadBuffer only while a read is active.
+    /// Collects bytes from DataReceived into ReadBuffer, also between reads.
     /// ReadTillPatternReached blocks until EndPattern shows up in the buffer or ReadTimeout
     /// elapses.
     /// </summary>
@@ -45,7 +45,15 @@ namespace AltaZa.Util.IO
                 throw new InvalidOperationException("Port not opened");
             }
             EndPattern = endPattern;
-            _searchInOperation = true;
+            lock (ReadBufferLocker)
+            {
+                // Bytes left by an earlier read may already hold the pattern.
+                if (IsEndPatternFound())
+                {
+                    return ExtractResultAndTruncateReadBuffer();
+                }
+                _searchInOperation = true;
+            }
             Timer.Change(ReadTimeout, Timeout.Infinite);
             // This wait has no limit of its own. It returns only when DataReceivedHandler finds
             // the pattern or TimeoutHandler fires.
@@ -82,25 +90,28 @@ namespace AltaZa.Util.IO
 
         private void TimeoutHandler(object notUsed)
         {
-            _searchInOperation = false;
-            _timeoutExceptionOccured = true;
-            EndPatternReachedSignal.Set();
+            lock (ReadBufferLocker)
+            {
+                // A search that already found its pattern is not turned into a timeout.
+                if (!_searchInOperation)
+                {
+                    return;
+                }
+                _searchInOperation = false;
+                _timeoutExceptionOccured = true;
+                EndPatternReachedSignal.Set();
+            }
         }
 
         private void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
         {
-            // Data arriving outside a search is not read here. It stays in the port until a later
-            // event during a search reads it.
-            if (!_searchInOperation)
-            {
-                return;
-            }
+            // Data arriving outside a search is buffered too; the next read searches it first.
             // The lock keeps appending and searching atomic with respect to
             // ExtractResultAndTruncateReadBuffer.
             lock (ReadBufferLocker)
             {
                 TransferDataFromSerialPort2ReadBuffer((SerialPort)sender);
-                if (IsEndPatternFound())
+                if (_searchInOperation && IsEndPatternFound())
                 {
                     _searchInOperation = false;
                     EndPatternReachedSignal.Set();
@@ -111,8 +122,8 @@ namespace AltaZa.Util.IO
         private void TransferDataFromSerialPort2ReadBuffer(SerialPort sp)
         {
             var buffer = new byte[sp.BytesToRead];
-            BaseSerialPort.Read(buffer, 0, buffer.Length);
-            ReadBuffer.Write(buffer, 0, buffer.Length);
+            int read = BaseSerialPort.Read(buffer, 0, buffer.Length);
+            ReadBuffer.Write(buffer, 0, read);
         }
 
         private bool IsEndPatternFound()

@@ -189,11 +189,9 @@ namespace SharpSetup.Base
 					break;
 				}
 			}
-			// Trailing zeros are stripped only after the cut, so the zeros in "100" are also
-			// removed unless a separator came first. 100 bytes gives "100.00", is cut to "100",
-			// and is then reduced to "1". In contrast, 102400 bytes gives "100.00", is cut to
-			// "100", and becomes "1 kB".
-			while (res.EndsWith("0")) {
+			// Trailing zeros are stripped only after a separator, so 100 bytes gives "100.00", is
+			// cut to "100" and stays "100 B".
+			while (res.Contains(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator) && res.EndsWith("0")) {
 				res = res.Substring(0, res.Length - 1);
 			}
 			// Drops a separator left dangling by the zero trimming, using the current culture's
@@ -351,8 +349,8 @@ namespace SharpSetup.Base
 		private static void ParseArguments(string[] args)
 		{
 			int i = 0;
-			// The first argument is treated as a culture only when CultureInfo accepts it. Every
-			// later argument must contain '=' or ':'.
+			// The first argument is treated as a culture only when CultureInfo accepts it. A later
+			// argument without '=' or ':' is skipped.
 			if (args.Length >= 1 && isCultureCode(args[0]))
 			{
 				commandLineOptions.Add("sssp.culture", args[0]);
@@ -363,6 +361,7 @@ namespace SharpSetup.Base
 				// Only the first '=' or ':' splits the argument. For example, "a=b:c" gives the
 				// key "a" and the value "b:c".
 				int index = args[i].IndexOfAny("=:".ToCharArray());
+				if (index < 0) continue;
 				string key = args[i].Substring(0, index);
 				string value = args[i].Substring(index + 1);
 				if (!commandLineOptions.ContainsKey(key))
@@ -431,7 +430,7 @@ namespace SharpSetup.Base
 		    sb.AppendLine("script.Delete True");
 		    sb.AppendLine("shell.RegDelete(\"HKCU\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce\\\" & randomguid)");
 		    File.WriteAllText(tempFile, sb.ToString(), Encoding.Unicode);
-		    Process deltemp = Process.Start("wscript.exe", tempFile);
+		    Process deltemp = Process.Start("wscript.exe", '"' + tempFile + '"');
         }
 		internal static void DeleteFileInUse(string fileToDelete)
 		{
@@ -450,7 +449,7 @@ namespace SharpSetup.Base
 			}
 
 			// If the file still exists, ask Windows to delete it on reboot
-			NativeMethods.MoveFileEx(fileToDelete, null, (uint)MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
+			if (File.Exists(fileToDelete)) NativeMethods.MoveFileEx(fileToDelete, null, (uint)MoveFileFlags.MOVEFILE_DELAY_UNTIL_REBOOT);
 		}
 		private static void CopyDir(string src, string dst) {
 			Directory.CreateDirectory(dst);

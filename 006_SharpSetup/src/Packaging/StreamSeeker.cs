@@ -33,7 +33,7 @@ namespace SharpSetup.Packaging
             long offset = -1;
             int bufferSize = 1000;
             byte[] buffer = new byte[bufferSize];
-            long currentBufferOffset = 0;
+            long currentBufferOffset = stream.Position;
 
             long positionBackup = stream.Position;
 
@@ -42,7 +42,7 @@ namespace SharpSetup.Packaging
                 bool foundSeparator = false;
 
                 int bytesRead = stream.Read(buffer, 0, bufferSize);
-                for (int i = 0; i < bytesRead - separator.Length; i++)
+                for (int i = 0; i <= bytesRead - separator.Length; i++)
                 {
                     foundSeparator = true;
 
@@ -83,16 +83,17 @@ namespace SharpSetup.Packaging
             }
 
             // The pattern search starts at the separator's first byte, so its result is never
-            // before the separator.
+            // before the separator. Without a pattern after it, -1 is returned.
             stream.Seek(offset, SeekOrigin.Begin);
 
             long rawOffsetPos = offset;
+            offset = -1;
             while (rawOffsetPos < stream.Length)
             {
                 bool foundSeparator = false;
 
                 int bytesRead = stream.Read(buffer, 0, bufferSize);
-                for (int i = 0; i < bytesRead - offsetPattern.Length; i++)
+                for (int i = 0; i <= bytesRead - offsetPattern.Length; i++)
                 {
                     foundSeparator = true;
 
