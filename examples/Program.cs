@@ -7,7 +7,6 @@ using AltaZa.Crypto.Operation;
 using AltaZa.Encryption.Mivatra;
 using AltaZa.Util;
 using AltaZa.VCard;
-using ObneNex.p7.security;
 using ObneNex.sce;
 using ObneNex.sce_bouncycastle;
 using ObneNex.sce_microsoft;
@@ -169,10 +168,9 @@ internal static class Program
         var implementations = new[]
         {
             Tuple.Create("Microsoft", (SymmetricEncryption)MicrosoftSymmetricEncryption.Get(), (AsymmetricEncryption)MicrosoftAsymmetricEncryption.Get(),
-                microsoftPair.GetPrivate(), new PublicKeyParameter(((MicrosoftPublicKey)microsoftPair.GetPublic()).GetKey())),
+                microsoftPair.GetPrivate(), microsoftPair.GetPublic()),
             Tuple.Create("BouncyCastle", (SymmetricEncryption)BouncyCastleSymmetricEncryption.Get(), (AsymmetricEncryption)BouncyCastleAsymmetricEncryption.Get(),
-                bouncyCastlePair.GetPrivate(), new PublicKeyParameter(Org.BouncyCastle.Security.DotNetUtilities.ToRSAParameters(
-                    (Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters)((BouncyCastlePublicKey)bouncyCastlePair.GetPublic()).GetKey()))),
+                bouncyCastlePair.GetPrivate(), bouncyCastlePair.GetPublic()),
         };
         foreach (var implementation in implementations)
         {

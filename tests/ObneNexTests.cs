@@ -37,23 +37,30 @@ namespace Security.Tests
             return path;
         }
 
-        // A self-signed certificate and its key in a PKCS#12 store, made with the BouncyCastle package.
+        private static Org.BouncyCastle.X509.X509Certificate Certificate(string subject, long serial, Org.BouncyCastle.Crypto.AsymmetricKeyParameter publicKey, Org.BouncyCastle.Crypto.AsymmetricKeyParameter issuerKey)
+        {
+            var certificateGenerator = new X509V3CertificateGenerator();
+            certificateGenerator.SetIssuerDN(new X509Name("CN=Issuer"));
+            certificateGenerator.SetSubjectDN(new X509Name(subject));
+            certificateGenerator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(serial));
+            certificateGenerator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
+            certificateGenerator.SetNotAfter(DateTime.UtcNow.AddDays(1));
+            certificateGenerator.SetPublicKey(publicKey);
+            return certificateGenerator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", issuerKey));
+        }
+
+        // A key and its certificate, issued by a self-signed CA, in a PKCS#12 store with the chain, made with the BouncyCastle package.
         private static byte[] Pkcs12Store(out byte[] certificate)
         {
             var generator = new Org.BouncyCastle.Crypto.Generators.RsaKeyPairGenerator();
             generator.Init(new Org.BouncyCastle.Crypto.KeyGenerationParameters(new SecureRandom(), 1024));
             var pair = generator.GenerateKeyPair();
-            var certificateGenerator = new X509V3CertificateGenerator();
-            certificateGenerator.SetIssuerDN(new X509Name("CN=Issuer"));
-            certificateGenerator.SetSubjectDN(new X509Name("CN=Issuer"));
-            certificateGenerator.SetSerialNumber(Org.BouncyCastle.Math.BigInteger.ValueOf(0x1234));
-            certificateGenerator.SetNotBefore(DateTime.UtcNow.AddDays(-1));
-            certificateGenerator.SetNotAfter(DateTime.UtcNow.AddDays(1));
-            certificateGenerator.SetPublicKey(pair.Public);
-            var x509 = certificateGenerator.Generate(new Asn1SignatureFactory("SHA256WITHRSA", pair.Private));
+            var caPair = generator.GenerateKeyPair();
+            var x509 = Certificate("CN=Owner", 0x1234, pair.Public, caPair.Private);
             certificate = x509.GetEncoded();
             var store = new Pkcs12StoreBuilder().Build();
-            store.SetKeyEntry("key", new AsymmetricKeyEntry(pair.Private), new[] { new X509CertificateEntry(x509) });
+            store.SetKeyEntry("key", new AsymmetricKeyEntry(pair.Private),
+                new[] { new X509CertificateEntry(x509), new X509CertificateEntry(Certificate("CN=Issuer", 1, caPair.Public, caPair.Private)) });
             var output = new MemoryStream();
             store.Save(output, "secret".ToCharArray(), new SecureRandom());
             return output.ToArray();
@@ -98,6 +105,17 @@ namespace Security.Tests
                 plain.Write(last, 0, last.Length);
                 Assert.Equal(Plain, plain.ToArray());
             }
+
+            // Chunks that are not whole blocks, each after a partial one.
+            var bouncyCastle = BouncyCastleSymmetricEncryption.Get();
+            var bouncyCastleKey = bouncyCastle.GenerateSecretKey();
+            bouncyCastle.initBlock(true, new byte[8], bouncyCastleKey);
+            var chunked = bouncyCastle.EncryptBlock(Plain.Take(5).ToArray()).Concat(bouncyCastle.EncryptBlock(Plain.Skip(5).Take(5).ToArray()))
+                .Concat(bouncyCastle.EncryptFinalBlock(Plain.Skip(10).ToArray())).ToArray();
+            Assert.Equal(bouncyCastle.Encrypt(Plain, bouncyCastleKey), chunked);
+            bouncyCastle.initBlock(false, new byte[8], bouncyCastleKey);
+            Assert.Equal(Plain, bouncyCastle.DecryptBlock(chunked.Take(8).ToArray()).Concat(bouncyCastle.DecryptBlock(chunked.Skip(8).Take(3).ToArray()))
+                .Concat(bouncyCastle.DecryptFinalBlock(chunked.Skip(11).ToArray())));
         }
 
         [Fact]
@@ -115,12 +133,14 @@ namespace Security.Tests
                 Assert.Equal(secret, encryption.Decrypt(encryption.Encrypt(secret, publicKey), data.GetPrivateKey()));
             }
             var microsoftPair = MicrosoftAsymmetricEncryption.Get().GenerateKeyPair();
-            var microsoftPublic = new PublicKeyParameter(((MicrosoftPublicKey)microsoftPair.GetPublic()).GetKey());
-            Assert.Equal(secret, MicrosoftAsymmetricEncryption.Get().Decrypt(MicrosoftAsymmetricEncryption.Get().Encrypt(secret, microsoftPublic), microsoftPair.GetPrivate()));
-            var bouncyCastlePair = BouncyCastleAsymmetricEncryption.Get().GenerateKeyPair();
-            var bouncyCastlePublic = new PublicKeyParameter(DotNetUtilities.ToRSAParameters(
-                (Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters)((BouncyCastlePublicKey)bouncyCastlePair.GetPublic()).GetKey()));
-            Assert.Equal(secret, BouncyCastleAsymmetricEncryption.Get().Decrypt(BouncyCastleAsymmetricEncryption.Get().Encrypt(secret, bouncyCastlePublic), bouncyCastlePair.GetPrivate()));
+            Assert.Equal(256, ((MicrosoftPublicKey)microsoftPair.GetPublic()).GetKey().Modulus.Length);
+            Assert.Equal(secret, MicrosoftAsymmetricEncryption.Get().Decrypt(MicrosoftAsymmetricEncryption.Get().Encrypt(secret, microsoftPair.GetPublic()), microsoftPair.GetPrivate()));
+            var bouncyCastle = BouncyCastleAsymmetricEncryption.Get();
+            var bouncyCastlePair = bouncyCastle.GenerateKeyPair();
+            Assert.Equal(2048, ((Org.BouncyCastle.Crypto.Parameters.RsaKeyParameters)((BouncyCastlePublicKey)bouncyCastlePair.GetPublic()).GetKey()).Modulus.BitLength);
+            Assert.Equal(secret, bouncyCastle.Decrypt(bouncyCastle.Encrypt(secret, bouncyCastlePair.GetPublic()), bouncyCastlePair.GetPrivate()));
+            // What the private key encrypts, as a signature, the public key recovers.
+            Assert.Equal(secret, bouncyCastle.Decrypt(bouncyCastle.Encrypt(secret, bouncyCastlePair.GetPrivate()), bouncyCastlePair.GetPublic()));
         }
 
         [Fact]
@@ -128,15 +148,18 @@ namespace Security.Tests
         {
             var expected = SHA1.Create().ComputeHash(Plain);
             Assert.Equal(expected, MicrosoftDigester.Get().UpdateAndDigest(Plain));
-            Assert.Equal(expected, MicrosoftDigester.Get().UpdateAndDigest(new File(TempFile(Plain))));
+            var path = TempFile(Plain);
+            Assert.Equal(expected, MicrosoftDigester.Get().UpdateAndDigest(new File(path)));
+            // The digester has closed the file, so it can be opened for writing alone.
+            System.IO.File.Open(path, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Close();
         }
 
         [Fact]
-        public void MicrosoftSignerSignsHash()
+        public void MicrosoftSignerSignsContent()
         {
             var pair = (MicrosoftKeyPair)MicrosoftAsymmetricEncryption.Get().GenerateKeyPair();
             var hash = SHA1.Create().ComputeHash(Plain);
-            var signature = MicrosoftSigner.Get().SignByContent(hash, pair.GetPrivate());
+            var signature = MicrosoftSigner.Get().SignByContent(Plain, pair.GetPrivate());
             var rsa = new RSACryptoServiceProvider();
             rsa.ImportParameters(((MicrosoftPublicKey)pair.GetPublic()).GetKey());
             Assert.True(rsa.VerifyHash(hash, "1.3.14.3.2.26", signature));
@@ -156,16 +179,8 @@ namespace Security.Tests
                 Assert.Equal(certificate, x509.getEncoded());
                 Assert.Equal(expectedKey.Modulus, ((PublicKeyParameter)x509.getPublicKey()).GetKey().Modulus);
                 Assert.NotNull(data.GetPrivateKey());
-                if (pkcs12er is MicrosoftPkcs12er)
-                {
-                    Assert.Equal("CN=Issuer", System.Text.Encoding.UTF8.GetString(x509.getIssuerX500Principal().getEncoded()));
-                    Assert.Equal("1234", System.Text.Encoding.UTF8.GetString(x509.getSerialNumber().toByteArray()));
-                }
-                else
-                {
-                    Assert.Equal(parsed.IssuerName.RawData, x509.getIssuerX500Principal().getEncoded());
-                    Assert.Equal("4660", x509.getSerialNumber().ToString());
-                }
+                Assert.Equal(parsed.IssuerName.RawData, x509.getIssuerX500Principal().getEncoded());
+                Assert.Equal(new byte[] { 0x12, 0x34 }, x509.getSerialNumber().toByteArray());
             }
         }
 
@@ -200,25 +215,64 @@ namespace Security.Tests
             Assert.Equal("abc", elements.OfType<Asn1PrintableString>().Single().getValue());
         }
 
+        private sealed class FailingBlock : DelayedBlock
+        {
+            public long length() { return 4; }
+            public void write(OutputStream os) { throw new ObneNex.io.IOException("disk full"); }
+        }
+
+        [Fact]
+        public void BerDecodeRulesAndFailures()
+        {
+            // A definite-length sequence whose last child has indefinite length ends with it.
+            Assert.Equal(5, BerConverter.synchronousDecode(new byte[] { 0x30, 0x07, 0x30, 0x80, 0x02, 0x01, 0x05, 0x00, 0x00 }).Length);
+            Assert.Throws<BerConversionException>(() => BerConverter.synchronousDecode(new byte[] { 0x04, 0x05, 1, 2 }));
+            Assert.NotNull(new Asn1CustomPrimitive(0x80, new ByteArrayInputStream(new byte[] { 1, 2, 3 }), 3).ToString());
+
+            var failing = new LinkedByteBuffer(new FailingBlock());
+            Assert.Throws<ObneNex.io.IOException>(() => failing.toByteArray());
+            Assert.Throws<ObneNex.io.IOException>(() => failing.writeTo(new ByteArrayOutputStream()));
+
+            // A truncated P7 file releases the reader's callers instead of leaving them waiting.
+            var p7 = ObneNex.scc_p7.P7Reader.load(new ByteArrayInputStream(new byte[] { 0x30, 0x80, 0x06 }));
+            var recipients = System.Threading.Tasks.Task.Run(() => p7.GetRecipientInfos());
+            Assert.True(recipients.Wait(10000));
+            Assert.Null(recipients.Result);
+        }
+
+        // A named pipe that another process fills in two pieces, so a read can return less than asked.
+        private static string Fifo(byte[] content)
+        {
+            var source = TempFile(content);
+            var path = source + ".fifo";
+            System.Diagnostics.Process.Start("mkfifo", path).WaitForExit();
+            System.Diagnostics.Process.Start("sh", "-c \"(head -c 100 " + source + "; sleep 0.2; tail -c +101 " + source + ") > " + path + "\"");
+            return path;
+        }
+
         [Fact]
         public void SFFileWrittenAndReadBack()
         {
-            var encryption = MicrosoftSymmetricEncryption.Get();
-            var key = encryption.GenerateSecretKey();
-            var encryptedKey = new byte[] { 5, 6, 7 };
-            var all = new SFAll(new[] { new SFRecipientInfo(null, null, encryptedKey) },
-                new[] { new SFSignerInfo(null, null, new byte[] { 1 }) }, new File(TempFile(Plain)), key, encryption);
-            var file = new MemoryStream();
-            Assert.True(all.startEncryptData(new MivatraLiteWriterVer1pt0(file)));
+            foreach (var path in new[] { TempFile(Plain), Fifo(Plain) })
+            {
+                var encryption = MicrosoftSymmetricEncryption.Get();
+                var key = encryption.GenerateSecretKey();
+                var encryptedKey = new byte[] { 5, 6, 7 };
+                var all = new SFAll(new[] { new SFRecipientInfo(null, null, encryptedKey) },
+                    new[] { new SFSignerInfo(null, null, new byte[] { 1 }) }, new File(path), key, encryption);
+                var file = new MemoryStream();
+                Assert.True(all.startEncryptData(new MivatraLiteWriterVer1pt0(file)));
 
-            var reader = SFReader.load(new MivatraLiteReaderVer1pt0(new MemoryStream(file.ToArray())));
-            Assert.Equal(encryptedKey, reader.GetRecipientInfos().Single().GetEncryptedKey());
-            reader.SetAlgorithms(BouncyCastleSymmetricEncryption.Get(), MicrosoftDigester.Get());
-            var plain = new ByteArrayOutputStream();
-            byte[] digest = new byte[1];
-            reader.StartReadData(key, plain, ref digest);
-            Assert.Equal(Plain, plain.toByteArray());
-            Assert.Equal(SHA1.Create().ComputeHash(Plain), digest);
+                var reader = SFReader.load(new MivatraLiteReaderVer1pt0(new MemoryStream(file.ToArray())));
+                Assert.Equal(encryptedKey, reader.GetRecipientInfos().Single().GetEncryptedKey());
+                Assert.Equal(new byte[] { 1 }, reader.getSignerInfos().Single().getEncryptedDigest());
+                reader.SetAlgorithms(BouncyCastleSymmetricEncryption.Get(), MicrosoftDigester.Get());
+                var plain = new ByteArrayOutputStream();
+                byte[] digest = new byte[1];
+                reader.StartReadData(key, plain, ref digest);
+                Assert.Equal(Plain, plain.toByteArray());
+                Assert.Equal(SHA1.Create().ComputeHash(Plain), digest);
+            }
         }
     }
 }

@@ -74,7 +74,6 @@ namespace ObneNex.scc_p7
 			foreach(P7RecipientInfo recipient in this.recipientInfos)
 			{
 				recipients.add(recipient.output());
-				digestAlgorithms.add(digestAlgorithm);
 			}
 			
 			Asn1Element encryptedData;
@@ -105,7 +104,10 @@ namespace ObneNex.scc_p7
 			
 			Builder signerInfos = Builder.set();
 			foreach(P7SignerInfo signerInfo in this.signers)
+			{
 				signerInfos.add(signerInfo.output());
+				digestAlgorithms.add(digestAlgorithm);
+			}
 			
 			Builder result = Builder.sequence(
 				Oids.signedAndEnvelopedData,

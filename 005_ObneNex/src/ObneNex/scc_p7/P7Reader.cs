@@ -91,8 +91,15 @@ namespace ObneNex.scc_p7
 			this.readRequestedLatch.countDown();
 			this.contentReadyLatch.@await();
 			
-			long read = this.symmetricEncryption.Decrypt(this.contentStream, output, secretKey, this.digester, ref digest);
-			this.contentDoneLatch.countDown();
+			try
+			{
+				long read = this.symmetricEncryption.Decrypt(this.contentStream, output, secretKey, this.digester, ref digest);
+			}
+			finally
+			{
+				// Lets the decode thread go on even when decryption fails.
+				this.contentDoneLatch.countDown();
+			}
 		}
 		
 		/// <summary>
@@ -283,6 +290,10 @@ namespace ObneNex.scc_p7
 				{
 					System.Console.WriteLine(exception.Message.ToString());
 				}
+				// Waiting callers are released; what was not decoded stays null.
+				reader.recipientsLatch.countDown();
+				reader.contentReadyLatch.countDown();
+				reader.completedLatch.countDown();
 			}
 			
 			public void noMoreElementsCallback()

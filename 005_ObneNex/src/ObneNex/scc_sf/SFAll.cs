@@ -234,26 +234,34 @@ namespace ObneNex.scc_sf
             byte[] buffer = new byte[bufferSize];
             byte[] encryptedBlock;
             symmetricEncryption.initBlock(true, new byte[8], secretKey);
-            while (true)
+            try
             {
-                int read = input.read(buffer, 0, bufferSize);
-                if (read < bufferSize)
+                while (true)
                 {
-                    if (read == -1)
+                    // A short read is not the end of the file: the buffer is filled until it is.
+                    int read = 0, got;
+                    while (read < bufferSize && (got = input.read(buffer, read, bufferSize - read)) > 0) read += got;
+                    if (read < bufferSize)
                     {
-                        read = 0;
+                        if (read == -1)
+                        {
+                            read = 0;
+                        }
+                        byte[] lastBlock = new byte[read];
+                        Array.Copy(buffer, lastBlock, read);
+                        encryptedBlock = symmetricEncryption.EncryptFinalBlock(lastBlock);
+                        writer.Write(MivatraData.GetWritePartialContentData(MivatraParam.EncContentData, encryptedBlock, offset, true));
+                        offset += encryptedBlock.Length;
+                        break;
                     }
-                    byte[] lastBlock = new byte[read];
-                    Array.Copy(buffer, lastBlock, read);
-                    encryptedBlock = symmetricEncryption.EncryptFinalBlock(lastBlock);
-                    writer.Write(MivatraData.GetWritePartialContentData(MivatraParam.EncContentData, encryptedBlock, offset, true));
+                    encryptedBlock = symmetricEncryption.EncryptBlock(buffer);
+                    writer.Write(MivatraData.GetWritePartialContentData(MivatraParam.EncContentData, encryptedBlock, offset, false));
                     offset += encryptedBlock.Length;
-                    input.close();
-                    break;
                 }
-                encryptedBlock = symmetricEncryption.EncryptBlock(buffer);
-                writer.Write(MivatraData.GetWritePartialContentData(MivatraParam.EncContentData, encryptedBlock, offset, false));
-                offset += encryptedBlock.Length;
+            }
+            finally
+            {
+                input.close();
             }
 
             writer.Write(MivatraData.GetWriteCompleteContentData(MivatraParam.HashAlgoId, contentDatas[ContentData.HashAlgoId]));

@@ -58,7 +58,8 @@ namespace ObneNex.scc_sf
 
                 recipients = new SFRecipientInfo[] { recipientInfo };
                 senderCertificates = new X509[] { };
-                signerInfos = new SFSignerInfo[] { };
+                // The stored hash, for the caller to check against the digest StartReadData gives.
+                signerInfos = new SFSignerInfo[] { new SFSignerInfo(null, null, encConDataHash) };
             }
             catch (Exception e)
             {

@@ -30,9 +30,19 @@ namespace ObneNex.sce_bouncycastle
         public Byte[] Encrypt(Byte[] plainText, Key key)
         {
             IAsymmetricBlockCipher cipher = GetCipher();
+            Byte[] encryptedData;
+            cipher.Init(true, GetKeyParameter(key));
+            encryptedData = cipher.ProcessBlock(plainText, 0, plainText.Length);
+            return encryptedData;
+        }
+
+        /// <summary>
+        /// A certificate's public key, a public key of this class's key pairs, or a private key.
+        /// </summary>
+        private static Org.BouncyCastle.Crypto.AsymmetricKeyParameter GetKeyParameter(Key key)
+        {
             Org.BouncyCastle.Crypto.AsymmetricKeyParameter keyParameter;
             System.Security.Cryptography.RSAParameters parameter;
-            Byte[] encryptedData;
             if (key is ObneNex.p7.security.PublicKeyParameter)
             {
                 parameter = ((ObneNex.p7.security.PublicKeyParameter)key).GetKey();
@@ -40,19 +50,22 @@ namespace ObneNex.sce_bouncycastle
                     new Org.BouncyCastle.Math.BigInteger(1, parameter.Modulus),
                     new Org.BouncyCastle.Math.BigInteger(1, parameter.Exponent))).GetKey();
             }
+            else if (key is BouncyCastlePublicKey)
+            {
+                keyParameter = ((BouncyCastlePublicKey)key).GetKey();
+            }
             else
             {
                 keyParameter = ((BouncyCastlePrivateKey)key).GetKey();
             }
-            cipher.Init(true, keyParameter);
-            encryptedData = cipher.ProcessBlock(plainText, 0, plainText.Length);
-            return encryptedData;
+            return keyParameter;
         }
 
         public Byte[] Decrypt(Byte[] cipherText, Key key)
         {
             IAsymmetricBlockCipher cipher = GetCipher();
-            cipher.Init(false, ((BouncyCastlePrivateKey)key).GetKey());
+            // A public key recovers what the private key encrypted, as a signature's digest.
+            cipher.Init(false, GetKeyParameter(key));
             Byte[] encryptedData = cipher.ProcessBlock(cipherText, 0, cipherText.Length);
             return encryptedData;
         }
@@ -60,7 +73,7 @@ namespace ObneNex.sce_bouncycastle
         public KeyPair GenerateKeyPair()
         {
             RsaKeyPairGenerator keyPairGenerator = new RsaKeyPairGenerator();
-            RsaKeyGenerationParameters keyGenerationParameters = new RsaKeyGenerationParameters(Org.BouncyCastle.Math.BigInteger.ValueOf(0x11), new SecureRandom(), 1024, 25);
+            RsaKeyGenerationParameters keyGenerationParameters = new RsaKeyGenerationParameters(Org.BouncyCastle.Math.BigInteger.ValueOf(0x11), new SecureRandom(), 2048, 25);
             keyPairGenerator.Init(keyGenerationParameters);
             Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair cipherKeyPair = keyPairGenerator.GenerateKeyPair();
             RsaKeyParameters rsaPublicKeyParameters = (RsaKeyParameters)cipherKeyPair.Public;

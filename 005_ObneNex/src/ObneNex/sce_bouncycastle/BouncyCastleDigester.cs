@@ -38,6 +38,7 @@ namespace ObneNex.sce_bouncycastle
                 if (t < 0) break;
                 output.write(t);
             }
+            input.close();
             byte[] byteContent = output.toByteArray();
             byte[] result = UpdateAndDigest(byteContent);
             return result;

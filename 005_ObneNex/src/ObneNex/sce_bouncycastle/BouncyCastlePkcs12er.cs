@@ -63,7 +63,8 @@ namespace ObneNex.sce_bouncycastle
                             var serial = new BigInteger(cacert.SerialNumber.ToByteArray());
                             var pubKey = new BouncyCastlePublicKey(cacert.GetPublicKey());
                             cert = new ObneNex.p7.security.X509Certificate(certContent, issuer, subject, serial, pubKey);
-
+                            // The chain starts with the key owner's certificate; the CAs follow.
+                            break;
                         }
                     }
                 }

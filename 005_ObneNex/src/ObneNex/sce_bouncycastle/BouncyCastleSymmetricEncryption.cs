@@ -42,7 +42,7 @@ namespace ObneNex.sce_bouncycastle
         public byte[] EncryptBlock(byte[] plainText)
         {
             var cipher = GetBlockCipher();
-            var outByteArray = new byte[plainText.Length];
+            var outByteArray = new byte[cipher.GetUpdateOutputSize(plainText.Length)];
             int processSize = cipher.ProcessBytes(plainText, 0, plainText.Length, outByteArray, 0);
             Array.Resize(ref outByteArray, processSize);
             byte[] result = outByteArray;
@@ -117,7 +117,7 @@ namespace ObneNex.sce_bouncycastle
         public byte[] DecryptBlock(byte[] cipherText)
         {
             var cipher = GetBlockCipher();
-            var outByteArray = new byte[cipherText.Length];
+            var outByteArray = new byte[cipher.GetUpdateOutputSize(cipherText.Length)];
             int processSize = cipher.ProcessBytes(cipherText, 0, cipherText.Length, outByteArray, 0);
             Array.Resize(ref outByteArray, processSize);
 
@@ -161,39 +161,45 @@ namespace ObneNex.sce_bouncycastle
             var bufferEncrypt = new byte[8192];
             var bufferDecrypt = new byte[10000];
 
-            while (true)
+            try
             {
-                int i = inputStream.read(bufferEncrypt);
-                if (i < 0) break;
-                int j = cipher.ProcessBytes(bufferEncrypt, 0, i, bufferDecrypt, 0);
-                len += j;
+                while (true)
+                {
+                    int i = inputStream.read(bufferEncrypt);
+                    if (i < 0) break;
+                    int j = cipher.ProcessBytes(bufferEncrypt, 0, i, bufferDecrypt, 0);
+                    len += j;
+
+                    if (digest != null && digest.Length > 0)
+                    {
+                        digester.Update(bufferDecrypt, 0, j);
+                    }
+
+                    outputStream.write(bufferDecrypt, 0, j);
+                }
+
+                int k = cipher.DoFinal(new byte[0], 0, 0, bufferDecrypt, 0);
+                len += k;
 
                 if (digest != null && digest.Length > 0)
                 {
-                    digester.Update(bufferDecrypt, 0, j);
+                    digester.Update(bufferDecrypt, 0, k);
                 }
 
-                outputStream.write(bufferDecrypt, 0, j);
+                outputStream.write(bufferDecrypt, 0, k);
+
+                if (digest != null && digest.Length > 0)
+                {
+                    digest = digester.Digest();
+                }
+
+                outputStream.flush();
             }
-
-            int k = cipher.DoFinal(new byte[0], 0, 0, bufferDecrypt, 0);
-            len += k;
-
-            if (digest != null && digest.Length > 0)
+            finally
             {
-                digester.Update(bufferDecrypt, 0, k);
+                inputStream.close();
+                outputStream.close();
             }
-
-            outputStream.write(bufferDecrypt, 0, k);
-
-            if (digest != null && digest.Length > 0)
-            {
-                digest = digester.Digest();
-            }
-
-            outputStream.flush();
-            inputStream.close();
-            outputStream.close();
 
             long resultSize = len;
             return resultSize;

@@ -35,6 +35,10 @@ namespace ObneNex.sce_microsoft
             {
                 param = ((ObneNex.p7.security.PublicKeyParameter)key).GetKey();
             }
+            else if (key is MicrosoftPublicKey)
+            {
+                param = ((MicrosoftPublicKey)key).GetKey();
+            }
             else
             {
                 param = ((MicrosoftPrivateKey)key).GetKey();
@@ -56,7 +60,7 @@ namespace ObneNex.sce_microsoft
 
         public KeyPair GenerateKeyPair()
         {
-            var keyGenerator = new RSACryptoServiceProvider();
+            var keyGenerator = new RSACryptoServiceProvider(2048);
             var privateParams = keyGenerator.ExportParameters(true);
             var publicParams = keyGenerator.ExportParameters(false);
             var keyPair = new MicrosoftKeyPair(publicParams, privateParams);

@@ -42,6 +42,7 @@ namespace ObneNex.sce_microsoft
                 if (t < 0) break;
                 output.write(t);
             }
+            input.close();
             byte[] byteContent = output.toByteArray();
             byte[] result = UpdateAndDigest(byteContent);
             return result;

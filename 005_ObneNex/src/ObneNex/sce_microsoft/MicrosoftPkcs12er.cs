@@ -3,6 +3,7 @@ using ObneNex.p7.math;
 using ObneNex.p7.security;
 using ObneNex.sce;
 using ObneNex.security;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
@@ -43,9 +44,10 @@ namespace ObneNex.sce_microsoft
             var privateParams = rsa.ExportParameters(true);
 
             var certContent = x509cert2.GetRawCertData();
-            var subject = new X500Principal(Encoding.UTF8.GetBytes(x509cert2.Subject));
-            var issuer = new X500Principal(Encoding.UTF8.GetBytes(x509cert2.Issuer));
-            var serial = new BigInteger(Encoding.UTF8.GetBytes(x509cert2.SerialNumber));
+            var subject = new X500Principal(x509cert2.SubjectName.RawData);
+            var issuer = new X500Principal(x509cert2.IssuerName.RawData);
+            // GetSerialNumber gives the least significant byte first.
+            var serial = new BigInteger(x509cert2.GetSerialNumber().Reverse().ToArray());
             var pubKey = new MicrosoftPublicKey(publicParams);
             cert = new ObneNex.p7.security.X509Certificate(certContent, issuer, subject, serial, pubKey);
 

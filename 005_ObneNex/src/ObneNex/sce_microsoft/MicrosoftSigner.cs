@@ -43,7 +43,8 @@ using ObneNex.p7.asn1;
             cipher.ImportParameters(parameters);
             RSAPKCS1SignatureFormatter signer = (RSAPKCS1SignatureFormatter) GetSigner(cipher);
             signer.SetHashAlgorithm("SHA1");
-            return signer.CreateSignature(content);
+            // The formatter signs a hash, so the content is hashed first.
+            return signer.CreateSignature(new SHA1Managed().ComputeHash(content));
         }
 
         public byte[] SignByDigest(byte[] digest, ObneNex.security.Key key)

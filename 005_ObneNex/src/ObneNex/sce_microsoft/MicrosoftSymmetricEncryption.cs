@@ -196,40 +196,46 @@ using ObneNex.io;
             ICryptoTransform transform = cipher.CreateDecryptor();
             byte[] buffer = new byte[0x2000];
             byte[] dst = new byte[0x2710];
-            while (true)
+            try
             {
-                int read = inputStream.read(buffer, 0, transform.InputBlockSize);
-                if (read < transform.InputBlockSize)
+                while (true)
                 {
-                    if (read == -1)
+                    int read = inputStream.read(buffer, 0, transform.InputBlockSize);
+                    if (read < transform.InputBlockSize)
                     {
-                        read = 0;
+                        if (read == -1)
+                        {
+                            read = 0;
+                        }
+                        dst = transform.TransformFinalBlock(buffer, 0, read);
+                        int length = dst.Length;
+                        total += length;
+                        if ((digest != null) && (digest.Length != 0))
+                        {
+                            digester.Update(dst, 0, length);
+                        }
+                        outputStream.write(dst, 0, length);
+                        break;
                     }
-                    dst = transform.TransformFinalBlock(buffer, 0, read);
-                    int length = dst.Length;
-                    total += length;
+                    int count = transform.TransformBlock(buffer, 0, read, dst, 0);
+                    total += count;
                     if ((digest != null) && (digest.Length != 0))
                     {
-                        digester.Update(dst, 0, length);
+                        digester.Update(dst, 0, count);
                     }
-                    outputStream.write(dst, 0, length);
-                    break;
+                    outputStream.write(dst, 0, count);
                 }
-                int count = transform.TransformBlock(buffer, 0, read, dst, 0);
-                total += count;
                 if ((digest != null) && (digest.Length != 0))
                 {
-                    digester.Update(dst, 0, count);
+                    digest = digester.Digest();
                 }
-                outputStream.write(dst, 0, count);
+                outputStream.flush();
             }
-            if ((digest != null) && (digest.Length != 0))
+            finally
             {
-                digest = digester.Digest();
+                inputStream.close();
+                outputStream.close();
             }
-            outputStream.flush();
-            inputStream.close();
-            outputStream.close();
             return total;
         }
 

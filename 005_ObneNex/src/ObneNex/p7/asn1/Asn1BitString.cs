@@ -66,9 +66,7 @@ namespace ObneNex.p7.asn1 {
                     // A one-byte content means an empty bit string, so its only byte must be zero.
                     throw new BerConversionException(cc.aao(1183753685));
                 }
-                // A one-bit array with its bit clear stands for the empty string. encode treats it
-                // as empty because no bit is set.
-                bits = new BitArray(1);
+                bits = new BitArray(0);
             }
             else {
                 int trailingBits = value[0];
@@ -106,15 +104,8 @@ namespace ObneNex.p7.asn1 {
         /// <returns>A byte array representing the contents, a single zero byte
         /// for unset bit strings.</returns>
         public override byte[] encode() {
-            // encode scans for any set bit. An array with no set bit encodes as the single zero
-            // byte, whatever its size.
-            bool isLengthZero = true;
-            for (int i = 0; i < bits.size(); i++) {
-                if (bits.get(i)) {
-                    isLengthZero = false;
-                    break;
-                }
-            }
+            // Only an empty bit string encodes as the single zero byte; clear bits keep their count.
+            bool isLengthZero = bits.size() == 0;
 
             if (isLengthZero) {
                 return new byte[] { 0 };

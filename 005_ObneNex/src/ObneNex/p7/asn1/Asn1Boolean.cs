@@ -30,9 +30,9 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <param name="value">Byte value to set.</param>
         public Asn1Boolean(byte[] value) {
-            // Content longer than one byte is rejected. Any nonzero single byte reads as TRUE, so
+            // Content other than one byte is rejected. Any nonzero single byte reads as TRUE, so
             // 0x01 decodes as TRUE and re-encodes as 0xFF.
-            if (value.Length > 1) {
+            if (value.Length != 1) {
                 throw new BerConversionException(cc.aao(1183753685));
             }
             else if (value[0] == falseByte) {

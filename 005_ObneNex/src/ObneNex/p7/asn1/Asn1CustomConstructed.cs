@@ -28,9 +28,9 @@ namespace ObneNex.p7.asn1 {
         /// <param name="isOpen">True if it is an open encapsulation tag, false otherwise.</param>
         public Asn1CustomConstructed(Asn1Class c, int tag, bool isOpen)
             : base(isOpen) {
-            // Only 0 to 31 fit in the five low header bits. Anything larger would spill into the
-            // constructed and class bits in getHeader.
-            if (!(tag >= 0 && tag <= 31)) {
+            // Only 0 to 30 fit in the five low header bits: 31 marks a multi-byte tag, and anything
+            // larger would spill into the constructed and class bits in getHeader.
+            if (!(tag >= 0 && tag <= 30)) {
                 throw new ArgumentException(cc.aao(1183753547));
             }
             this.classId = c;

@@ -144,6 +144,8 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <returns>A string representation of this element.</returns>
         public override string toString() {
+            // A stream-built element shows no content bytes until encode has read them.
+            byte[] content = this.content ?? new byte[0];
             // Long content shows the header, the total length and only the first 100 bytes in hex.
             if (content.Length > 100) {
                 string text;

@@ -88,8 +88,12 @@ namespace ObneNex.p7.asn1 {
                 // The file is reopened on each call, so the block can be written more than once.
                 FileInputStream fis = new FileInputStream(outer.plainFile);
                 // The ciphertext streams straight into os, so the file is never held in memory.
-                outer.encryption.Encrypt(fis, os, outer.secretKey);
-                fis.close();
+                try {
+                    outer.encryption.Encrypt(fis, os, outer.secretKey);
+                }
+                finally {
+                    fis.close();
+                }
             }
         }
 

@@ -51,7 +51,8 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <param name="value">Datatime instance.</param>
         public Asn1GeneralizedTime(System.DateTime value) {
-            this.dateValue = value;
+            // Encoded as UTC, so a local time is converted first.
+            this.dateValue = value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value;
         }
         #endregion
 

@@ -43,7 +43,8 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <param name="value">DateTime instance.</param>
         public Asn1UtcTime(DateTime value) {
-            dateValue = value;
+            // Encoded as UTC, so a local time is converted first.
+            dateValue = value.Kind == DateTimeKind.Local ? value.ToUniversalTime() : value;
         }
         #endregion
 

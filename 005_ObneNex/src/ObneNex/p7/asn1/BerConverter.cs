@@ -167,6 +167,8 @@ namespace ObneNex.p7.asn1
 			if (isConverting) {
 				throw new InvalidOperationException (cc.aao(1183754316));
 			}
+			// Set here, not only in the thread, so a second call before the thread runs is refused.
+			isConverting = true;
 			
 			this.bis = berEncodedValue;
 			this.listener = listener;
@@ -303,31 +305,29 @@ namespace ObneNex.p7.asn1
 						
 					}
 					elements.add (element);
-
-					
-
-					// check whether we have a decoded element we may now send to the listener
-					do {
-						if (sections.size () <= 0) {
-							break;
-						}
-						
-						Section section = sections.peek ();
-						if (section.endpos == -1) {
-							break;
-						}	
-						
-						if (bytePos == section.endpos) {
-							elements.add (section.endElement);
-							sections.pop ();
-						} else if (bytePos > section.endpos) {
-							throw new BerConversionException (cc.aao(1183754696));
-						} else {
-							break;
-						}
-					} while (sections.size () > 0);
-					
 				}
+				
+				// check whether we have a decoded element we may now send to the listener; an
+				// end-of-contents marker can also end the enclosing definite-length section
+				do {
+					if (sections.size () <= 0) {
+						break;
+					}
+					
+					Section section = sections.peek ();
+					if (section.endpos == -1) {
+						break;
+					}	
+					
+					if (bytePos == section.endpos) {
+						elements.add (section.endElement);
+						sections.pop ();
+					} else if (bytePos > section.endpos) {
+						throw new BerConversionException (cc.aao(1183754696));
+					} else {
+						break;
+					}
+				} while (sections.size () > 0);
 				
 				// Stops decoding when the listener declines further elements.
 				if (!tryOutput (false)) {
@@ -490,8 +490,8 @@ namespace ObneNex.p7.asn1
 		}
 		
 		/// <summary>
-		/// Runs the decode on the calling thread. With no listener set, an exception is caught in
-		/// run and dropped, and only the elements decoded so far are returned.
+		/// Runs the decode on the calling thread. With no listener set, an exception is thrown to
+		/// the caller.
 		/// </summary>
 		Asn1Element[] doGet (InputStream ais)
 		{
@@ -523,14 +523,17 @@ namespace ObneNex.p7.asn1
 					converter.isConverting = true;
 					converter.elements = new FifoBuffer<Asn1Element> ();
 					converter.doDecode ();
-					if (converter.redirectOutputStream != null) {
-						converter.redirectOutputStream.close ();
-					}
 					converter.isConverting = false;
 				} catch (Exception e) {
 					converter.isConverting = false;
 					if (converter.listener != null) {
 						converter.listener.exceptionCallback (e);
+					} else {
+						throw;
+					}
+				} finally {
+					if (converter.redirectOutputStream != null) {
+						converter.redirectOutputStream.close ();
 					}
 				}
 			}

@@ -162,6 +162,7 @@ namespace ObneNex.p7.asn1
 						((DelayedBlock)o).write (baros);
 					} catch (IOException e) {
 						System.Console.WriteLine (e.Message.ToString());
+						throw;
 					}
 				}
 			}
@@ -180,6 +181,7 @@ namespace ObneNex.p7.asn1
 						((DelayedBlock)o).write (os);
 					} catch (IOException e) {
 						System.Console.WriteLine (e.Message.ToString());
+						throw;
 					}
 				}
 			}
