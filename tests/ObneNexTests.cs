@@ -222,7 +222,7 @@ namespace Security.Tests
         }
 
         [Fact]
-        public void BerDecodeRulesAndFailures()
+        public async System.Threading.Tasks.Task BerDecodeRulesAndFailures()
         {
             // A definite-length sequence whose last child has indefinite length ends with it.
             Assert.Equal(5, BerConverter.synchronousDecode(new byte[] { 0x30, 0x07, 0x30, 0x80, 0x02, 0x01, 0x05, 0x00, 0x00 }).Length);
@@ -236,8 +236,8 @@ namespace Security.Tests
             // A truncated P7 file releases the reader's callers instead of leaving them waiting.
             var p7 = ObneNex.scc_p7.P7Reader.load(new ByteArrayInputStream(new byte[] { 0x30, 0x80, 0x06 }));
             var recipients = System.Threading.Tasks.Task.Run(() => p7.GetRecipientInfos());
-            Assert.True(recipients.Wait(10000));
-            Assert.Null(recipients.Result);
+            Assert.Same(recipients, await System.Threading.Tasks.Task.WhenAny(recipients, System.Threading.Tasks.Task.Delay(10000)));
+            Assert.Null(await recipients);
         }
 
         // A named pipe that another process fills in two pieces, so a read can return less than asked.
