@@ -243,10 +243,6 @@ namespace ObneNex.scc_sf
                     while (read < bufferSize && (got = input.read(buffer, read, bufferSize - read)) > 0) read += got;
                     if (read < bufferSize)
                     {
-                        if (read == -1)
-                        {
-                            read = 0;
-                        }
                         byte[] lastBlock = new byte[read];
                         Array.Copy(buffer, lastBlock, read);
                         encryptedBlock = symmetricEncryption.EncryptFinalBlock(lastBlock);

@@ -6,7 +6,6 @@ using ObneNex.security;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
-using System.Text;
 
 namespace ObneNex.sce_microsoft
 {
