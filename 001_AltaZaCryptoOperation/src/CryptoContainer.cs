@@ -63,37 +63,27 @@ namespace AltaZa.Crypto.Operation
 		/// </summary>
 		internal SymmetricKeyFactoryCrypto GetSymmetricKeyFactory()
 		{
-			SymmetricKeyFactoryCrypto o = symKeyFactory_;
-
-			return o;
+			return symKeyFactory_;
 		}
 
 		internal SymmetricCrypto GetSymmetricCrypto()
 		{
-			SymmetricCrypto o = symEngine_;
-
-			return o;
+			return symEngine_;
 		}
 
 		internal AsymmetricCrypto GetAsymmetricCrypto()
 		{
-			AsymmetricCrypto o = asymEngine_;
-
-			return o;
+			return asymEngine_;
 		}
 
 		internal DigestCrypto GetDigestCrypto()
 		{
-			DigestCrypto o = digestGenerator_;
-
-			return o;
+			return digestGenerator_;
 		}
 
 		internal SignatureCrypto GetSignatureCrypto()
 		{
-			SignatureCrypto o = signatureGenerator_;
-
-			return o;
+			return signatureGenerator_;
 		}
 
 		private SymmetricKeyFactoryCrypto symKeyFactory_;

@@ -45,8 +45,7 @@ namespace AltaZa.Crypto.Operation
 		{
 			// Only the SINGLE_RECIPIENT flag is checked here; any other flags are carried into the
 			// instance and read later, for example SIGNED.
-			bool notSingle = ! options.HasFlag(CryptoOption.SINGLE_RECIPIENT);
-			if (!notSingle)
+			if (options.HasFlag(CryptoOption.SINGLE_RECIPIENT))
 			{
 				return new SingleRecipientDecryptor(options);
 			}

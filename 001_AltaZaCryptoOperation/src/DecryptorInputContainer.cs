@@ -65,51 +65,37 @@ namespace AltaZa.Crypto.Operation
 		/// </summary>
 		internal IPubKey GetPubKey()
 		{
-			IPubKey o = pubKey_;
-
-			return o;
+			return pubKey_;
 		}
 
 		internal IPteKey GetPteKey()
 		{
-			IPteKey o = pteKey_;
-
-			return o;
+			return pteKey_;
 		}
 
 		internal System.IO.Stream GetIv()
 		{
-			System.IO.Stream o = iv_;
-
-			return o;
+			return iv_;
 		}
 
 		internal System.IO.Stream GetEncryptedKey()
 		{
-			System.IO.Stream o = encryptedKey_;
-
-			return o;
+			return encryptedKey_;
 		}
 
 		internal System.IO.Stream GetEncryptedData()
 		{
-			System.IO.Stream o = encryptedData_;
-
-			return o;
+			return encryptedData_;
 		}
 
 		internal System.IO.Stream GetEncryptedHash()
 		{
-			System.IO.Stream o = encryptedHash_;
-
-			return o;
+			return encryptedHash_;
 		}
 
 		internal System.IO.Stream GetSignature()
 		{
-			System.IO.Stream o = signature_;
-
-			return o;
+			return signature_;
 		}
 
 		/// <summary>

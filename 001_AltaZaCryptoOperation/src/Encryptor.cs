@@ -33,8 +33,7 @@ namespace AltaZa.Crypto.Operation
 		{
 			// Same selection as in Decryptor.GetInstance, so both sides of an operation have to be
 			// built from options that include SINGLE_RECIPIENT.
-			bool notSingle = ! options.HasFlag(CryptoOption.SINGLE_RECIPIENT);
-			if (!notSingle)
+			if (options.HasFlag(CryptoOption.SINGLE_RECIPIENT))
 			{
 				return new SingleRecipientEncryptor(options);
 			}

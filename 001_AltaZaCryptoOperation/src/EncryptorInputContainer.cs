@@ -43,16 +43,12 @@ namespace AltaZa.Crypto.Operation
 
 		internal IPubKey GetPubKey()
 		{
-			IPubKey o = pubKey_;
-
-			return o;
+			return pubKey_;
 		}
 
 		internal IPteKey GetPteKey()
 		{
-			IPteKey o = pteKey_;
-
-			return o;
+			return pteKey_;
 		}
 
 		/// <summary>
@@ -60,9 +56,7 @@ namespace AltaZa.Crypto.Operation
 		/// </summary>
 		internal System.IO.Stream GetData()
 		{
-			System.IO.Stream o = data_;
-
-			return o;
+			return data_;
 		}
 
 		private IPubKey pubKey_;

@@ -50,37 +50,27 @@ namespace AltaZa.Crypto.Operation
 		/// </summary>
 		internal System.IO.Stream GetIvWriter()
 		{
-			System.IO.Stream o = ivWriter_;
-
-			return o;
+			return ivWriter_;
 		}
 
 		internal System.IO.Stream GetDataWriter()
 		{
-			System.IO.Stream o = dataWriter_;
-
-			return o;
+			return dataWriter_;
 		}
 
 		internal System.IO.Stream GetHashWriter()
 		{
-			System.IO.Stream o = hashWriter_;
-
-			return o;
+			return hashWriter_;
 		}
 
 		internal System.IO.Stream GetKeyWriter()
 		{
-			System.IO.Stream o = keyWriter_;
-
-			return o;
+			return keyWriter_;
 		}
 
 		internal System.IO.Stream GetSignatureWriter()
 		{
-			System.IO.Stream o = sigWriter_;
-
-			return o;
+			return sigWriter_;
 		}
 
 		private System.IO.Stream ivWriter_;

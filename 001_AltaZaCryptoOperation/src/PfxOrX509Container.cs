@@ -33,9 +33,7 @@ namespace AltaZa.Crypto.Operation
 		{
 			get
 			{
-				IPubKey o = pubKey_;
-
-				return o;
+				return pubKey_;
 			}
 		}
 
@@ -43,9 +41,7 @@ namespace AltaZa.Crypto.Operation
 		{
 			get
 			{
-				IPteKey o = pteKey_;
-
-				return o;
+				return pteKey_;
 			}
 		}
 
@@ -53,9 +49,7 @@ namespace AltaZa.Crypto.Operation
 		{
 			get
 			{
-				Cert o = x509Cert_;
-
-				return o;
+				return x509Cert_;
 			}
 		}
 

@@ -17,10 +17,8 @@ namespace AltaZa.Crypto.Operation
 		{
 			X509Crypto cryptoX509 = X509Crypto.GetInstance(provider);
 			cryptoX509.Load(x509PubKeyCert);
-			PfxOrX509Container o = new PfxOrX509Container(
+			return new PfxOrX509Container(
 				cryptoX509.PublicKey, null, cryptoX509.X509Certificate);
-
-			return o;
 		}
 
 		/// <summary>
@@ -32,11 +30,9 @@ namespace AltaZa.Crypto.Operation
 		{
 			Pkcs12Crypto cryptoPkcs12 = Pkcs12Crypto.GetInstance(provider);
 			cryptoPkcs12.Load(pkcs12PteKey, password);
-			PfxOrX509Container o = new PfxOrX509Container(
+			return new PfxOrX509Container(
 				cryptoPkcs12.PublicKey, cryptoPkcs12.PrivateKey,
 				cryptoPkcs12.X509Certificate);
-
-			return o;
 		}
 	}
 }

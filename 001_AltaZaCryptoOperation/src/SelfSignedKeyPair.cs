@@ -33,7 +33,7 @@ namespace AltaZa.Crypto.Operation
 		}
 
 		/// <summary>
-		/// Call this functon second.
+		/// Call this function second.
 		/// </summary>
 		/// <param name="issuer"></param>
 		/// <param name="serial"></param>
@@ -63,13 +63,13 @@ namespace AltaZa.Crypto.Operation
 		/// <summary>
 		/// Call this function third.
 		/// </summary>
-		/// <param name="aliase"></param>
+		/// <param name="alias"></param>
 		/// <param name="password"></param>
 		public void InitPkcs12(
-			string aliase,
+			string alias,
 			string password)
 		{
-			aliase_ = aliase;
+			alias_ = alias;
 			password_ = password;
 		}
 
@@ -86,7 +86,7 @@ namespace AltaZa.Crypto.Operation
 			// PKCS#12 store bundles that same key with the certificate.
 			KeyPair keyPair = GenerateKeyPair();
 			System.Security.Cryptography.X509Certificates.X509Certificate
-				x509 = Generate509(keyPair);
+				x509 = GenerateX509(keyPair);
 
 			// The key store is written before the certificate bytes, so the certificate stream
 			// stays empty if writing the store throws.
@@ -100,14 +100,12 @@ namespace AltaZa.Crypto.Operation
 
 		private KeyPair GenerateKeyPair()
 		{
-			KeyPair o = AsymmetricKeyFactoryCrypto
+			return AsymmetricKeyFactoryCrypto
 				.GetInstance(keyAlgo_, provider_).GenerateKeyPair(keySize_);
-
-			return o;
 		}
 
 		private System.Security.Cryptography.X509Certificates.X509Certificate
-		Generate509(
+		GenerateX509(
 			KeyPair keyPair)
 		{
 			// The subject's own private key signs the certificate, which is what makes it
@@ -129,7 +127,7 @@ namespace AltaZa.Crypto.Operation
 			Pkcs12GeneratorCrypto gen = Pkcs12GeneratorCrypto.GetInstance(provider_);
 			// The chain holds just the one self-signed certificate, filed under the alias that
 			// InitPkcs12 gave.
-			gen.Init(aliase_, pteKey, new
+			gen.Init(alias_, pteKey, new
 				System.Security.Cryptography.X509Certificates.X509Certificate[] {
 				x509cert });
 			gen.Generate(password_, pkcs12PteKey);
@@ -145,7 +143,7 @@ namespace AltaZa.Crypto.Operation
 		private string subject_;
 		private SignatureId sigAlgo_;
 		private bool isCa_;
-		private string aliase_;
+		private string alias_;
 		private string password_;
 	}
 }

@@ -20,8 +20,7 @@ namespace AltaZa.Crypto.Operation
 
 		private void PreInit()
 		{
-			bool cond = (options_ != null);
-			if (!cond)
+			if (options_ == null)
 			{
 				throw new System.ArgumentNullException();
 			}
@@ -79,21 +78,21 @@ namespace AltaZa.Crypto.Operation
 
 			Init(sKey);
 
-			byte[] hash1;
+			byte[] computedHash;
 			// ALL_IN_ONE_JAVA engines are fed buffer by buffer through DecryptIncomplete, and all
 			// other providers are read through a decrypting stream.
 			if (symEngine_.Provider != Provider.ALL_IN_ONE_JAVA)
 			{
-				hash1 = WriteLargeCompleteInput(sKey);
+				computedHash = WriteLargeCompleteInput(sKey);
 			}
 			else
 			{
-				hash1 = WriteLargeIncompleteInput(sKey);
+				computedHash = WriteLargeIncompleteInput(sKey);
 			}
 			// The stored hash is decrypted with the same engine once the data is finished, so this
 			// call relies on the data pass having completed first.
-			byte[] hash2 = finalDecryptedHash();
-			bool cond = CompareHashValue(hash2, hash1);
+			byte[] storedHash = FinalDecryptedHash();
+			bool cond = CompareHashValue(storedHash, computedHash);
 			if (!cond)
 			{
 				// A hash mismatch returns false, but the output stream has already received the
@@ -103,7 +102,7 @@ namespace AltaZa.Crypto.Operation
 
 			// The signature is checked against the decrypted stored hash, not against the hash
 			// computed here, although the two have just been shown to match.
-			cond = VerifySignature(hash2);
+			cond = VerifySignature(storedHash);
 			if (!cond)
 			{
 				return false;
@@ -111,8 +110,8 @@ namespace AltaZa.Crypto.Operation
 
 			// The hashes are cleared only on success; on the early returns they are left in
 			// memory.
-			Clear(hash2);
-			Clear(hash1);
+			Clear(storedHash);
+			Clear(computedHash);
 
 			return true;
 		}
@@ -122,9 +121,7 @@ namespace AltaZa.Crypto.Operation
 			asymEngine_.Init(OperationMode.DECRYPT_MODE, pteKey_);
 			byte[] packed = ReadAll(inputEncKey_);
 			byte[] unpacked = asymEngine_.Decrypt(packed);
-			ISecretKey sKey = symKeyFactory_.RecoverSecretKey(unpacked);
-
-			return sKey;
+			return symKeyFactory_.RecoverSecretKey(unpacked);
 		}
 
 		private static byte[] ReadAll(System.IO.Stream stream)
@@ -152,9 +149,7 @@ namespace AltaZa.Crypto.Operation
 			StreamUtil.Copy(ss, cs);
 			inputEncData_.Close();
 			ss.Close();
-			byte[] hash1 = cs.CloseAndGetHashValue();
-
-			return hash1;
+			return cs.CloseAndGetHashValue();
 		}
 
 		private byte[] WriteLargeIncompleteInput(ISecretKey sKey)
@@ -175,9 +170,7 @@ namespace AltaZa.Crypto.Operation
 			// DecryptComplete flushes the last buffered block, so its result has to be written and
 			// hashed too.
 			WriteNDigest(symEngine_.DecryptComplete());
-			byte[] hash1 = digestGenerator_.Digest();
-
-			return hash1;
+			return digestGenerator_.Digest();
 		}
 
 		private void WriteNDigest(byte[] decrypted)
@@ -186,31 +179,24 @@ namespace AltaZa.Crypto.Operation
 			digestGenerator_.Update(decrypted);
 		}
 
-		private byte[] finalDecryptedHash()
+		private byte[] FinalDecryptedHash()
 		{
-			byte[] dencryptedHash = symEngine_.DecryptComplete(ReadAll(inputEncHash_));
-
-			return dencryptedHash;
+			return symEngine_.DecryptComplete(ReadAll(inputEncHash_));
 		}
 
-		private bool CompareHashValue(byte[] hash2, byte[] hash1)
+		private bool CompareHashValue(byte[] storedHash, byte[] computedHash)
 		{
-			bool comparison = ArrayUtil.ArrayEquals(hash2, hash1);
-			// This just returns comparison.
-			return !comparison ? false : true;
+			return ArrayUtil.ArrayEquals(storedHash, computedHash);
 		}
 
 		private bool VerifySignature(byte[] hash)
 		{
-			bool cond = options_.HasFlag(CryptoOption.SIGNED);
-			if (!cond)
+			if (!options_.HasFlag(CryptoOption.SIGNED))
 			{
 				return true;
 			}
 			signatureGenerator_.InitVerify(pubKey_);
-			cond = signatureGenerator_.Verify(hash, ReadAll(inputSig_));
-
-			return !cond ? false : true;
+			return signatureGenerator_.Verify(hash, ReadAll(inputSig_));
 		}
 
 		private static void Clear(byte[] arr)

@@ -13,19 +13,19 @@ namespace AltaZa.Crypto.Operation
     public class SingleRecipientEncryptor : Encryptor
     {
         private CryptoOptions _option;
-        private Stream _header;
-        private Stream _fileContent;
-        private Stream _encryptedIv;
-        private Stream _encryptedFileContent;
-        private Stream _signedDigest;
+        private Stream _ivOutput;
+        private Stream _encryptedDataOutput;
+        private Stream _encryptedHashOutput;
+        private Stream _encryptedKeyOutput;
+        private Stream _signatureOutput;
         private IPteKey _senderPteKey;
         private IPubKey _receiverPubKey;
         private Stream _rawFileContent;
-        private SymmetricCrypto _symetricCrypto;
-        private AsymmetricCrypto _asymetricCrypto;
+        private SymmetricCrypto _symmetricCrypto;
+        private AsymmetricCrypto _asymmetricCrypto;
         private DigestCrypto _digestCrypto;
         private SignatureCrypto _signCrypto;
-        private SymmetricKeyFactoryCrypto _symetricKeyFactoryCrypto;
+        private SymmetricKeyFactoryCrypto _symmetricKeyFactoryCrypto;
 
         internal SingleRecipientEncryptor(CryptoOptions option)
         {
@@ -48,27 +48,25 @@ namespace AltaZa.Crypto.Operation
             _receiverPubKey = input.GetPubKey();
             _rawFileContent = input.GetData();
 
-            // Output fields are filled by the writer they receive: _header takes the IV,
-            // _encryptedIv the encrypted hash, _encryptedFileContent the encrypted session key.
-            _header = output.GetIvWriter();
-            _fileContent = output.GetDataWriter();
-            _encryptedIv = output.GetHashWriter();
-            _encryptedFileContent = output.GetKeyWriter();
-            _signedDigest = output.GetSignatureWriter();
+            _ivOutput = output.GetIvWriter();
+            _encryptedDataOutput = output.GetDataWriter();
+            _encryptedHashOutput = output.GetHashWriter();
+            _encryptedKeyOutput = output.GetKeyWriter();
+            _signatureOutput = output.GetSignatureWriter();
 
-            _symetricCrypto = crypto.GetSymmetricCrypto();
-            _asymetricCrypto = crypto.GetAsymmetricCrypto();
+            _symmetricCrypto = crypto.GetSymmetricCrypto();
+            _asymmetricCrypto = crypto.GetAsymmetricCrypto();
             _digestCrypto = crypto.GetDigestCrypto();
             _signCrypto = crypto.GetSignatureCrypto();
-            _symetricKeyFactoryCrypto = crypto.GetSymmetricKeyFactory();
+            _symmetricKeyFactoryCrypto = crypto.GetSymmetricKeyFactory();
 
             checkInitStreamContainer();
         }
 
         private void checkInitStreamContainer()
         {
-            bool hasCorrectInit = _receiverPubKey != null && _rawFileContent != null && _header != null && _fileContent != null
-                                  && _encryptedIv != null && _encryptedFileContent != null && _symetricCrypto != null && _asymetricCrypto != null;
+            bool hasCorrectInit = _receiverPubKey != null && _rawFileContent != null && _ivOutput != null && _encryptedDataOutput != null
+                                  && _encryptedHashOutput != null && _encryptedKeyOutput != null && _symmetricCrypto != null && _asymmetricCrypto != null;
             if (!hasCorrectInit)
             {
                 throw new ArgumentNullException();
@@ -76,7 +74,7 @@ namespace AltaZa.Crypto.Operation
 
             // The sender key and signature writer are required only when SIGNED is set;
             // otherwise they may be null.
-            hasCorrectInit = !_option.HasFlag(CryptoOption.SIGNED) || (_senderPteKey != null && _signedDigest != null);
+            hasCorrectInit = !_option.HasFlag(CryptoOption.SIGNED) || (_senderPteKey != null && _signatureOutput != null);
             if (!hasCorrectInit)
             {
                 throw new ArgumentNullException();
@@ -99,20 +97,20 @@ namespace AltaZa.Crypto.Operation
 
         private ISecretKey generateSecretKey()
         {
-            ISecretKey skey = _symetricKeyFactoryCrypto.GenerateSecretKey();
-            Iv iv = _symetricCrypto.GenerateIv();
+            ISecretKey skey = _symmetricKeyFactoryCrypto.GenerateSecretKey();
+            Iv iv = _symmetricCrypto.GenerateIv();
 
             // The IV is written in plain form so the reader can start decryption.
-            _header.Write(iv.IV, 0, iv.IV.Length);
-            _header.Close();
-            _symetricCrypto.Init(OperationMode.ENCRYPT_MODE, skey, iv);
+            _ivOutput.Write(iv.IV, 0, iv.IV.Length);
+            _ivOutput.Close();
+            _symmetricCrypto.Init(OperationMode.ENCRYPT_MODE, skey, iv);
 
             return skey;
         }
 
         private byte[] encryptToFile()
         {
-            Stream inCrypto = _symetricCrypto.GetEncryptStream(_fileContent);
+            Stream inCrypto = _symmetricCrypto.GetEncryptStream(_encryptedDataOutput);
             // The digest stream sits in front of the cipher, so the hash covers the plaintext, not
             // the ciphertext.
             DigestCryptoStream digestStream = _digestCrypto.GetDigestStream(inCrypto);
@@ -123,26 +121,26 @@ namespace AltaZa.Crypto.Operation
             // last cipher block is flushed.
             byte[] hashValue = digestStream.CloseAndGetHashValue();
             inCrypto.Close();
-            _fileContent.Close();
+            _encryptedDataOutput.Close();
             return hashValue;
         }
 
         private byte[] encryptHash(byte[] hashValue)
         {
             // This reuses the same session key and IV that encrypted the content.
-            byte[] encryptedHash = _symetricCrypto.EncryptComplete(hashValue);
-            _encryptedIv.Write(encryptedHash, 0, encryptedHash.Length);
-            _encryptedIv.Close();
+            byte[] encryptedHash = _symmetricCrypto.EncryptComplete(hashValue);
+            _encryptedHashOutput.Write(encryptedHash, 0, encryptedHash.Length);
+            _encryptedHashOutput.Close();
             return encryptedHash;
         }
 
         private void encryptKey(ISecretKey skey)
         {
-            _asymetricCrypto.Init(OperationMode.ENCRYPT_MODE, _receiverPubKey);
+            _asymmetricCrypto.Init(OperationMode.ENCRYPT_MODE, _receiverPubKey);
             // Only the raw session key is encrypted to the recipient. The IV is not part of it.
-            byte[] encryptedKey = _asymetricCrypto.Encrypt(skey.RawKey);
-            _encryptedFileContent.Write(encryptedKey, 0, encryptedKey.Length);
-            _encryptedFileContent.Close();
+            byte[] encryptedKey = _asymmetricCrypto.Encrypt(skey.RawKey);
+            _encryptedKeyOutput.Write(encryptedKey, 0, encryptedKey.Length);
+            _encryptedKeyOutput.Close();
         }
 
         private void encryptSignature(byte[] value)
@@ -155,8 +153,8 @@ namespace AltaZa.Crypto.Operation
             _signCrypto.InitSign(_senderPteKey);
             // This signs the plaintext hash, not its encrypted form.
             byte[] signedSign = _signCrypto.Sign(value);
-            _signedDigest.Write(signedSign, 0, signedSign.Length);
-            _signedDigest.Close();
+            _signatureOutput.Write(signedSign, 0, signedSign.Length);
+            _signatureOutput.Close();
         }
     }
 }
