@@ -52,16 +52,15 @@ namespace AltaZa.Util
                 var platform = (int)os.Platform;
                 var major = os.Version.Major;
                 var minor = os.Version.Minor;
-                var spack = os.ServicePack;
 
                 // The key is the decimal digits of platform, major and minor run together. For
                 // example, Win32NT (2) with version 6.1 gives "261", which maps to
                 // Win7OrWin2008ServerR2. Any combination missing from the table yields Unknown.
-                var e = int.Parse(string.Format("{0}{1}{2}", platform, major, minor));
-                if (!_operatingSystem.ContainsKey(e))
+                var key = int.Parse(string.Format("{0}{1}{2}", platform, major, minor));
+                if (!_operatingSystem.ContainsKey(key))
                     return WinOSVersion.Unknown;
 
-                return _operatingSystem[e];
+                return _operatingSystem[key];
             }
         }
     }

@@ -15,8 +15,7 @@ namespace AltaZa.Util
         /// Converts a numeric byte into Packed BCD stored in a byte.
         /// </summary>
         /// <param name="numeric">A byte &lt;= 99.</param>
-        /// <returns>A byte/// </returns>
-        /// Packed BCD representation of the supplied numeric.
+        /// <returns>A byte: the Packed BCD representation of the supplied numeric.</returns>
         public static byte Numeric2PackedBcd(byte numeric)
         {
             if (numeric > 99)
@@ -30,7 +29,7 @@ namespace AltaZa.Util
         /// <summary>
         /// Converts a numeric ushort into Packed BCD stored in a byte array.
         /// </summary>
-        /// <param name="numeric">A UInt16/// </param>
+        /// <param name="numeric">A UInt16.</param>
         /// <returns>A two byte array containing the Packed BCD
         /// representation of the supplied numeric.</returns>
         public static byte[] Numeric2PackedBcd(UInt16 numeric)
@@ -60,20 +59,18 @@ namespace AltaZa.Util
                 throw new ArgumentException(String.Format("{0} value too large to convert to Packed BCD", numeric));
             }
 
-            // ones holds the fifth digit from the right, quadHundreds the fourth, tenThousands the
-            // third and hundreds the second.
-            UInt32 ones = numeric / 10000;
+            UInt32 tenThousands = numeric / 10000;
 
-            UInt32 tenThousands = (numeric % 1000) / 100;
-            UInt32 quadHundreds = (numeric % 10000) / 1000;
-            UInt32 hundreds = (numeric % 100) / 10;
+            UInt32 hundreds = (numeric % 1000) / 100;
+            UInt32 thousands = (numeric % 10000) / 1000;
+            UInt32 tens = (numeric % 100) / 10;
             // Each decimal digit is shifted into its own nibble by adding 6 times a weighted digit
             // sum. For 1234 this is 6*(3 + 2*26 + 1*516) = 3426, and 1234 + 3426 = 4660 = 0x1234.
             uint output =
-                (((ones * 9256)
-                + (quadHundreds * 516)
-                + (tenThousands * 26)
-                + hundreds) * 6) + numeric;
+                (((tenThousands * 9256)
+                + (thousands * 516)
+                + (hundreds * 26)
+                + tens) * 6) + numeric;
             return EndianAwareBitConverter.ToByte(output, Endian.Big);
         }
 

@@ -16,8 +16,7 @@ namespace AltaZa.Util.Security
             var identity = WindowsIdentity.GetCurrent();
             var principal = new WindowsPrincipal(identity);
             var sidAdmin = new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null);
-            if (!principal.IsInRole(sidAdmin)) return false;
-            return true;
+            return principal.IsInRole(sidAdmin);
         }
     }
 }

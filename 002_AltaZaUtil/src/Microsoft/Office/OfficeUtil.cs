@@ -1,7 +1,6 @@
 using System.Diagnostics;
 using System.IO;
 using Microsoft.Win32;
-using AltaZa.Util;
 
 namespace AltaZa.Util.Microsoft.Office
 {
@@ -59,7 +58,6 @@ namespace AltaZa.Util.Microsoft.Office
         /// </summary>
         private static int GetMajorVersion(string path)
         {
-            var version = 0;
             try
             {
                 if (File.Exists(path))
@@ -67,7 +65,7 @@ namespace AltaZa.Util.Microsoft.Office
             }
             catch { } // ignore any exception
 
-            return version;
+            return 0;
         }
     }
 }

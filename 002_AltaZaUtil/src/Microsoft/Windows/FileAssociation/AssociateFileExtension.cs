@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Win32;
-using AltaZa.Util.Microsoft.Windows.FileAssociation;
-using AltaZa.Util;
 
 namespace AltaZa.Util.Microsoft.Windows.FileAssociation
 {
