@@ -42,8 +42,8 @@ namespace AltaZa.VCard {
             if (this.ContentLine.ProfileTypeName == VCardVer3ProfileTypeName.None) throw new System.ArgumentException("ProfileTypeName is not specified");
             if (this.ContentLine.ProfileTypeValue == null) throw new System.ArgumentNullException("ProfileTypeValue is null");
         }
-        protected virtual void AppendProfileTypeName(StringBuilder textWriter) {
-            textWriter.Append(this.ContentLine.ProfileTypeName.GetAttributeOfType<VCardVer3EncodedProfileTypeName>().Name.ToUpper());
+        protected virtual void AppendProfileTypeName(StringBuilder builder) {
+            builder.Append(this.ContentLine.ProfileTypeName.GetAttributeOfType<VCardVer3EncodedProfileTypeName>().Name.ToUpper());
         }
         protected virtual void AppendTypeParameterLanguage(StringBuilder builder) {
             if (!string.IsNullOrEmpty(this.ContentLine.TypeParameterLanguage)) {

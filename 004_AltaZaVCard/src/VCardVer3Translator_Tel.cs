@@ -63,15 +63,15 @@ namespace AltaZa.VCard
         /// </summary>
         private static VCardPhoneType GetType(StringCollection profileTypeType)
         {
-            var addressTypeFlags = VCardPhoneType.None;
+            var phoneTypeFlags = VCardPhoneType.None;
 
             foreach (string param in profileTypeType)
             {
                 if (PhoneTypeMap.ContainsKey(param))
-                    addressTypeFlags |= PhoneTypeMap[param];
+                    phoneTypeFlags |= PhoneTypeMap[param];
             }
 
-            return addressTypeFlags;
+            return phoneTypeFlags;
         }
     }
 }

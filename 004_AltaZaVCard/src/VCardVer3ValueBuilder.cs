@@ -41,24 +41,24 @@ namespace AltaZa.VCard
         /// </summary>
         private static string ConvertValue2StringRepresentation(StringCollection[] text)
         {
-            var  stringRepersentation = new System.Text.StringBuilder();
+            var  stringRepresentation = new System.Text.StringBuilder();
             for (int i = 0; i < text.Length; i++)
             {
                 if (i != 0)
                 {
-                    stringRepersentation.Append(';');
+                    stringRepresentation.Append(';');
                 }
                 for (int ii = 0; ii < text[i].Count; ii++)
                 {
                     if (ii != 0)
                     {
-                        stringRepersentation.Append(',');    
+                        stringRepresentation.Append(',');    
                     }
 
-                    stringRepersentation.Append(Escaped(text[i][ii]));
+                    stringRepresentation.Append(Escaped(text[i][ii]));
                 }
             }
-            return stringRepersentation.ToString();
+            return stringRepresentation.ToString();
         }
 
 

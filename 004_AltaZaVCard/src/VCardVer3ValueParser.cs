@@ -42,14 +42,14 @@ namespace AltaZa.VCard {
         public static StringCollection[] ToSemicolonAndCommaDelimitedStructuredTextValue(string text) {
             var result = new System.Collections.Generic.List<StringCollection>();
 
-            var splitted0 = text.SplitIgnoringEscapedSeparator('\\', ';');
-            foreach (var split0 in splitted0) {
+            var fields = text.SplitIgnoringEscapedSeparator('\\', ';');
+            foreach (var field in fields) {
                 var part = new StringCollection();
 
-                var splitted1 = split0.SplitIgnoringEscapedSeparator('\\', ',');
-                foreach (var split1 in splitted1) {
-                    if (!String.IsNullOrEmpty(split1)) {
-                        part.Add(Unescaped(split1));
+                var items = field.SplitIgnoringEscapedSeparator('\\', ',');
+                foreach (var item in items) {
+                    if (!String.IsNullOrEmpty(item)) {
+                        part.Add(Unescaped(item));
                     }
                 }
                 result.Add(part);
@@ -74,13 +74,13 @@ namespace AltaZa.VCard {
             if (!DateTime.TryParse(dateTime, out d)) throw new VCardException("Failed to parse profile type value (DateTime)");
 
             // A colon means a time part was present, as opposed to a bare date.
-            var timeAvailabilityIndicationDateTime = dateTime.Contains(':');
+            var timeAvailable = dateTime.Contains(':');
             // A trailing Z marks UTC; TryParse has already converted to local time, so it is
             // converted back.
             bool isUtc = dateTime.Contains('Z');
             if (isUtc) d = d.ToUniversalTime();
 
-            return new TimeAvailabilityIndicationDateTime(d, timeAvailabilityIndicationDateTime);
+            return new TimeAvailabilityIndicationDateTime(d, timeAvailable);
         }
         /// <summary>
         /// The plus sign is stripped because TimeSpan.TryParse rejects it; "+05:30" becomes 05:30,
