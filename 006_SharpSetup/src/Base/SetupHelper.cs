@@ -122,7 +122,7 @@ namespace SharpSetup.Base
 			script = script.Replace("%EXEFILE%", Path.Combine(backupDir, Path.GetFileName(Assembly.GetEntryAssembly().Location)));
 			// Each monitor script gets a new Guid file name, so parallel runs never overwrite each
 			// other's script.
-			File.WriteAllText(tempFile, script.ToString(), Encoding.Unicode);
+			File.WriteAllText(tempFile, script, Encoding.Unicode);
 
 			StringBuilder sb = new StringBuilder();
 			foreach(string s in args)
@@ -430,7 +430,7 @@ namespace SharpSetup.Base
 		    sb.AppendLine("script.Delete True");
 		    sb.AppendLine("shell.RegDelete(\"HKCU\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\RunOnce\\\" & randomguid)");
 		    File.WriteAllText(tempFile, sb.ToString(), Encoding.Unicode);
-		    Process deltemp = Process.Start("wscript.exe", '"' + tempFile + '"');
+		    Process.Start("wscript.exe", '"' + tempFile + '"');
         }
 		internal static void DeleteFileInUse(string fileToDelete)
 		{

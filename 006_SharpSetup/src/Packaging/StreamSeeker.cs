@@ -90,30 +90,30 @@ namespace SharpSetup.Packaging
             offset = -1;
             while (rawOffsetPos < stream.Length)
             {
-                bool foundSeparator = false;
+                bool foundPattern = false;
 
                 int bytesRead = stream.Read(buffer, 0, bufferSize);
                 for (int i = 0; i <= bytesRead - offsetPattern.Length; i++)
                 {
-                    foundSeparator = true;
+                    foundPattern = true;
 
                     for (int j = 0; j < offsetPattern.Length; j++)
                     {
                         if (buffer[i + j] != offsetPattern[j])
                         {
-                            foundSeparator = false;
+                            foundPattern = false;
                             break;
                         }
                     }
 
-                    if (foundSeparator)
+                    if (foundPattern)
                     {
                         offset = rawOffsetPos + i;
                         break;
                     }
                 }
 
-                if (foundSeparator)
+                if (foundPattern)
                 {
                     break;
                 }
