@@ -31,29 +31,25 @@ namespace AltaZa.Encryption.Mivatra
             // The position counts from the start of the stream, which must be seekable. The stream
             // is left just past the value read.
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            byte result = ReadByte();
-            return result;
+            return ReadByte();
         }
 
         public byte ReadByte()
         {
             //Byte is 1 byte (8-bit) so no need to worry about endianness
-            byte result = reader.ReadByte();
-            return result;
+            return reader.ReadByte();
         }
 
         public byte[] ReadBytes(long position, int count)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            byte[] result = ReadBytes(count);
-            return result;
+            return ReadBytes(count);
         }
 
         public byte[] ReadBytes(int count)
         {
             //Bytes are 1 byte (8-bit) so no need to worry about endianness
-            byte[] result = ReadExact(count);
-            return result;
+            return ReadExact(count);
         }
 
         private byte[] ReadExact(int count)
@@ -65,44 +61,38 @@ namespace AltaZa.Encryption.Mivatra
             // BinaryReader.ReadBytes returns a short array at end of stream instead of throwing. A
             // count of 0 gives an empty array and passes.
             CheckLength(bytes.Length, count);
-            byte[] result = bytes;
-            return result;
+            return bytes;
 
             #endregion
         }
 
         private static void CheckLength(int actual, int expected)
         {
-            bool is_equal = actual == expected; 
-            if (!is_equal) { throw new EndOfStreamException("Unable to read beyond the end of the stream."); }
+            if (actual != expected) { throw new EndOfStreamException("Unable to read beyond the end of the stream."); }
         }
 
         public sbyte ReadSByte(long position)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            sbyte result = ReadSByte();
-            return result;
+            return ReadSByte();
         }
 
         public sbyte ReadSByte()
         {
             //SByte is 1 byte (8-bit) so no need to worry about endianness
-            sbyte result = reader.ReadSByte();
-            return result;
+            return reader.ReadSByte();
         }
 
         public Int16 ReadInt16(long position)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            Int16 result = ReadInt16();
-            return result;
+            return ReadInt16();
         }
 
         public Int16 ReadInt16()
         {
             // The cast keeps the low 16 bits, so bytes that decode to 0xFFFF give -1.
-            Int16 result = (Int16)ReadUnsigned(2);
-            return result;
+            return (Int16)ReadUnsigned(2);
         }
 
         private UInt64 ReadUnsigned(int byteCount)
@@ -110,8 +100,7 @@ namespace AltaZa.Encryption.Mivatra
             UInt64 result;
             // The same Endian value picks the same byte order as the writer's GetBytes, so written
             // values read back unchanged.
-            bool is_big_endian = !(endian == Endian.Little);
-            if (is_big_endian)
+            if (endian != Endian.Little)
             {
                 result = ReadMostSignificantFirst(byteCount);
             }
@@ -131,7 +120,7 @@ namespace AltaZa.Encryption.Mivatra
             {
                 // The first byte lands highest. For bytes 12 34 and byteCount 2, 0x12 is shifted
                 // by 8 and 0x34 by 0, giving 0x1234.
-                result |= (UInt64)(((UInt64)bytes[byteCount - i]) << (i * 8 - 8));
+                result |= ((UInt64)bytes[byteCount - i]) << (i * 8 - 8);
             }
             return result;
         }
@@ -144,7 +133,7 @@ namespace AltaZa.Encryption.Mivatra
             for (int i = 0; i < byteCount; i++)
             {
                 // Byte i is shifted by 8*i, so bytes 12 34 give 0x3412.
-                result |= (UInt64)(((UInt64)bytes[i]) << (i * 8));
+                result |= ((UInt64)bytes[i]) << (i * 8);
             }
             return result;
         }
@@ -152,53 +141,45 @@ namespace AltaZa.Encryption.Mivatra
         public Int32 ReadInt32(long position)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            Int32 result = ReadInt32();
-            return result;
+            return ReadInt32();
         }
 
         public Int32 ReadInt32()
         {
-            Int32 result = (Int32)ReadUnsigned(4);
-            return result;
+            return (Int32)ReadUnsigned(4);
         }
 
         public Int64 ReadInt64(long position)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            Int64 result = ReadInt64();
-            return result;
+            return ReadInt64();
         }
 
         public Int64 ReadInt64()
         {
-            Int64 result = (Int64)ReadUnsigned(8);
-            return result;
+            return (Int64)ReadUnsigned(8);
         }
 
         public UInt16 ReadUInt16(long position)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            UInt16 result = ReadUInt16();
-            return result;
+            return ReadUInt16();
         }
 
         public UInt16 ReadUInt16()
         {
-            UInt16 result = (UInt16)ReadUnsigned(2);
-            return result;
+            return (UInt16)ReadUnsigned(2);
         }
 
         public UInt32 ReadUInt32(long position)
         {
             reader.BaseStream.Seek(position, SeekOrigin.Begin);
-            UInt32 result = ReadUInt32();
-            return result;
+            return ReadUInt32();
         }
 
         public UInt32 ReadUInt32()
         {
-            UInt32 result = (UInt32)ReadUnsigned(4);
-            return result;
+            return (UInt32)ReadUnsigned(4);
         }
     }
 }

@@ -77,8 +77,7 @@ namespace AltaZa.Encryption.Mivatra
             byte[] result;
             // This must pick the same order as the reader's ReadUnsigned for the same Endian
             // value, or written data will not read back.
-            bool is_big_endian = !(endian == Endian.Little);
-            if (is_big_endian)
+            if (endian != Endian.Little)
             {
                 result = GetBytesMostSignificantFirst(value, byteCount);
             }

@@ -313,8 +313,7 @@ namespace AltaZa.Encryption.Mivatra
 		{
 			// Enum.ToObject does not check that the number is a defined member, so an undefined
 			// value comes back without an exception.
-			TEnum value = (TEnum)Enum.ToObject(typeof(TEnum), enumValue);
-			return value;
+			return (TEnum)Enum.ToObject(typeof(TEnum), enumValue);
 		}
 
 		//****************************************************************************
@@ -324,12 +323,10 @@ namespace AltaZa.Encryption.Mivatra
 		//	SupportedParams. Fails with InvalidEnumArgumentException if it isn't supported.
 		protected void ValidateFileParamTypeValid(MivatraParam indicatedType)
 		{
-			MivatraParam supportedType;
 			// Linear scan over SupportedParams; an empty collection rejects every type.
 			foreach (MivatraParam supportedParam in SupportedParams)
 			{
-				supportedType = supportedParam;
-				if (supportedType == indicatedType)
+				if (supportedParam == indicatedType)
 					return;
 			}
 
