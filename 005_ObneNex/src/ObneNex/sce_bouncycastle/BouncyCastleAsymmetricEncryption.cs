@@ -15,25 +15,21 @@ namespace ObneNex.sce_bouncycastle
         public BouncyCastleAsymmetricEncryption()
         {
         }
-        public static new BouncyCastleAsymmetricEncryption Get()
+        public static BouncyCastleAsymmetricEncryption Get()
         {
-            BouncyCastleAsymmetricEncryption bounyCastleAsymmetricEncryption = new BouncyCastleAsymmetricEncryption();
-            return bounyCastleAsymmetricEncryption;
+            return new BouncyCastleAsymmetricEncryption();
         }
 
         public IAsymmetricBlockCipher GetCipher()
         {
-            IAsymmetricBlockCipher cipher = new Pkcs1Encoding(new RsaEngine());
-            return cipher;
+            return new Pkcs1Encoding(new RsaEngine());
         }
 
         public Byte[] Encrypt(Byte[] plainText, Key key)
         {
             IAsymmetricBlockCipher cipher = GetCipher();
-            Byte[] encryptedData;
             cipher.Init(true, GetKeyParameter(key));
-            encryptedData = cipher.ProcessBlock(plainText, 0, plainText.Length);
-            return encryptedData;
+            return cipher.ProcessBlock(plainText, 0, plainText.Length);
         }
 
         /// <summary>
@@ -66,8 +62,7 @@ namespace ObneNex.sce_bouncycastle
             IAsymmetricBlockCipher cipher = GetCipher();
             // A public key recovers what the private key encrypted, as a signature's digest.
             cipher.Init(false, GetKeyParameter(key));
-            Byte[] encryptedData = cipher.ProcessBlock(cipherText, 0, cipherText.Length);
-            return encryptedData;
+            return cipher.ProcessBlock(cipherText, 0, cipherText.Length);
         }
 
         public KeyPair GenerateKeyPair()
@@ -78,8 +73,7 @@ namespace ObneNex.sce_bouncycastle
             Org.BouncyCastle.Crypto.AsymmetricCipherKeyPair cipherKeyPair = keyPairGenerator.GenerateKeyPair();
             RsaKeyParameters rsaPublicKeyParameters = (RsaKeyParameters)cipherKeyPair.Public;
             RsaKeyParameters rsaPrivateKeyParameters = (RsaKeyParameters)cipherKeyPair.Private;
-            KeyPair keyPair = new BouncyCastleKeyPair(rsaPublicKeyParameters, rsaPrivateKeyParameters);
-            return keyPair;
+            return new BouncyCastleKeyPair(rsaPublicKeyParameters, rsaPrivateKeyParameters);
         }
     }
 }

@@ -8,24 +8,22 @@ namespace ObneNex.sce_bouncycastle
     public class BouncyCastleDigester : Digester
     {
 
-        IDigest IDigester;
+        IDigest hasher;
 
         public BouncyCastleDigester()
         {
-            IDigester = GetHasher();
+            hasher = GetHasher();
         }
 
         public static BouncyCastleDigester Get()
         {
-            var digester = new BouncyCastleDigester();
-            return digester;
+            return new BouncyCastleDigester();
         }
 
         public byte[] UpdateAndDigest(byte[] content)
         {
             Update(content, 0, content.Length);
-            byte[] result = Digest();
-            return result;
+            return Digest();
         }
 
         public byte[] UpdateAndDigest(File content)
@@ -40,27 +38,24 @@ namespace ObneNex.sce_bouncycastle
             }
             input.close();
             byte[] byteContent = output.toByteArray();
-            byte[] result = UpdateAndDigest(byteContent);
-            return result;
+            return UpdateAndDigest(byteContent);
         }
 
         public void Update(byte[] data, int offset, int length)
         {
-            IDigester.BlockUpdate(data, offset, length);
+            hasher.BlockUpdate(data, offset, length);
         }
 
         public byte[] Digest()
         {
-            byte[] tmpResult = new byte[IDigester.GetDigestSize()];
-            IDigester.DoFinal(tmpResult, 0);
-            byte[] result = tmpResult;
-            return result;
+            byte[] digest = new byte[hasher.GetDigestSize()];
+            hasher.DoFinal(digest, 0);
+            return digest;
         }
 
         public IDigest GetHasher()
         {
-            IDigest hasher = DigestUtilities.GetDigest(cc.aao(1183837491));
-            return hasher;
+            return DigestUtilities.GetDigest(cc.aao(1183837491));
         }
     }
 }

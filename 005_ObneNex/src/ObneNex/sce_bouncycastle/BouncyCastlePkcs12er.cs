@@ -20,8 +20,7 @@ namespace ObneNex.sce_bouncycastle
 
         public static BouncyCastlePkcs12er Get()
         {
-            var pkcs12er = new BouncyCastlePkcs12er();
-            return pkcs12er;
+            return new BouncyCastlePkcs12er();
         }
 
         public Pkcs12Data Load(ObneNex.io.InputStream inputStream, string password)
@@ -46,22 +45,22 @@ namespace ObneNex.sce_bouncycastle
                 {
                     if (store.IsKeyEntry(alias))
                     {
-                        AsymmetricKeyEntry k = store.GetKey(alias);
+                        AsymmetricKeyEntry keyEntry = store.GetKey(alias);
 
-                        if (k.Key.IsPrivate)
+                        if (keyEntry.Key.IsPrivate)
                         {
-                            privateKey = k.Key as RsaPrivateCrtKeyParameters;
+                            privateKey = keyEntry.Key as RsaPrivateCrtKeyParameters;
                         }
 
                         X509CertificateEntry[] chain = store.GetCertificateChain(alias);
-                        foreach(X509CertificateEntry cacertpk in chain)
+                        foreach(X509CertificateEntry entry in chain)
                         {
-                            var cacert = cacertpk.Certificate;
-                            var certContent = cacert.GetEncoded();
-                            var subject = new X500Principal(cacert.SubjectDN.GetEncoded());
-                            var issuer = new X500Principal(cacert.IssuerDN.GetEncoded());
-                            var serial = new BigInteger(cacert.SerialNumber.ToByteArray());
-                            var pubKey = new BouncyCastlePublicKey(cacert.GetPublicKey());
+                            var certificate = entry.Certificate;
+                            var certContent = certificate.GetEncoded();
+                            var subject = new X500Principal(certificate.SubjectDN.GetEncoded());
+                            var issuer = new X500Principal(certificate.IssuerDN.GetEncoded());
+                            var serial = new BigInteger(certificate.SerialNumber.ToByteArray());
+                            var pubKey = new BouncyCastlePublicKey(certificate.GetPublicKey());
                             cert = new ObneNex.p7.security.X509Certificate(certContent, issuer, subject, serial, pubKey);
                             // The chain starts with the key owner's certificate; the CAs follow.
                             break;
@@ -70,8 +69,7 @@ namespace ObneNex.sce_bouncycastle
                 }
             }
 
-            var result = new BouncyCastlePkcs12Data(new BouncyCastlePrivateKey(privateKey), cert);
-            return result;
+            return new BouncyCastlePkcs12Data(new BouncyCastlePrivateKey(privateKey), cert);
         }
     }
 }

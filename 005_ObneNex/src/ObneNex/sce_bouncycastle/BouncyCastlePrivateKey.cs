@@ -14,26 +14,22 @@ namespace ObneNex.sce_bouncycastle
 
         public string GetAlgorithm()
         {
-            string algorithm = cc.aao(1183835702);
-            return algorithm;
+            return cc.aao(1183835702);
         }
 
         public string GetFormat()
         {
-            string format = cc.aao(1183758290);
-            return format;
+            return cc.aao(1183758290);
         }
 
         public AsymmetricKeyParameter GetKey()
         {
-            AsymmetricKeyParameter result = this.privateKey;
-            return result;
+            return this.privateKey;
         }
 
         public byte[] GetEncoded()
         {
-            byte[] result = null;
-            return result;
+            return null;
         }
     }
 }

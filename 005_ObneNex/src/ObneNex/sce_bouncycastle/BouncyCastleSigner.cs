@@ -21,8 +21,7 @@ namespace ObneNex.sce_bouncycastle
 
         public static BouncyCastleSigner Get()
         {
-            var signature = new BouncyCastleSigner();
-            return signature;
+            return new BouncyCastleSigner();
         }
 
         public byte[] SignByContent(byte[] content, ObneNex.security.PrivateKey key)
@@ -30,20 +29,18 @@ namespace ObneNex.sce_bouncycastle
             this.utilSigner = GetSigner();
             utilSigner.Init(true, ((BouncyCastlePrivateKey) key).GetKey());
             utilSigner.BlockUpdate(content, 0, content.Length);
-            byte[] result = utilSigner.GenerateSignature();
-            return result;
+            return utilSigner.GenerateSignature();
         }
 
         public byte[] SignByDigest(byte[] digest, Key key)
         {
-            var sourceString = Builder.sequence(new object[] {
+            var digestInfo = Builder.sequence(new object[] {
                     Builder.sequence(new object[] { Oids.sha1, new Asn1Null() }),
                     new Asn1OctetString(digest) }).output();
 
-            var tepSigurceString = BerConverter.encode(sourceString).toByteArray();
+            var encodedDigestInfo = BerConverter.encode(digestInfo).toByteArray();
 
-            var result = BouncyCastleAsymmetricEncryption.Get().Encrypt(tepSigurceString, key);
-            return result;
+            return BouncyCastleAsymmetricEncryption.Get().Encrypt(encodedDigestInfo, key);
         }
 
         public byte[] RecoverDigest(byte[] sign, Key key)
@@ -78,8 +75,7 @@ namespace ObneNex.sce_bouncycastle
 
         public ISigner GetSigner()
         {
-            ISigner signature = SignerUtilities.GetSigner(cc.aao(1183757525));
-            return signature;
+            return SignerUtilities.GetSigner(cc.aao(1183757525));
         }
     }
 }

@@ -22,21 +22,17 @@ namespace ObneNex.sce_bouncycastle
 
         public static BouncyCastleSymmetricEncryption Get()
         {
-            var symmetricEncryption = new BouncyCastleSymmetricEncryption();
-            return symmetricEncryption;
+            return new BouncyCastleSymmetricEncryption();
         }
 
         public PaddedBufferedBlockCipher GetCipher()
         {
-            var cryptor = new PaddedBufferedBlockCipher(new CbcBlockCipher(new DesEdeEngine()),new Pkcs7Padding());
-
-            return cryptor;
+            return new PaddedBufferedBlockCipher(new CbcBlockCipher(new DesEdeEngine()),new Pkcs7Padding());
         }
 
         public PaddedBufferedBlockCipher GetBlockCipher()
         {
-            var result = this.blockCipher;
-            return result;
+            return this.blockCipher;
         }
 
         public byte[] EncryptBlock(byte[] plainText)
@@ -45,23 +41,20 @@ namespace ObneNex.sce_bouncycastle
             var outByteArray = new byte[cipher.GetUpdateOutputSize(plainText.Length)];
             int processSize = cipher.ProcessBytes(plainText, 0, plainText.Length, outByteArray, 0);
             Array.Resize(ref outByteArray, processSize);
-            byte[] result = outByteArray;
-            return result;
+            return outByteArray;
         }
 
         public byte[] EncryptFinalBlock(byte[] plainText)
         {
             var cipher = GetBlockCipher();
-            var cipherText = cipher.DoFinal(plainText);
-            return cipherText;
+            return cipher.DoFinal(plainText);
         }
 
         public byte[] Encrypt(byte[] plainText, SecretKey key)
         {
             var cipher = GetCipher();
             cipher.Init(true, GetIV(new DesEdeParameters(key.GetEncoded())));
-            byte[] result = cipher.DoFinal(plainText);
-            return result;
+            return cipher.DoFinal(plainText);
         }
 
         public long Encrypt(ObneNex.io.InputStream inputStream, ObneNex.io.OutputStream outputStream, SecretKey key)
@@ -90,8 +83,7 @@ namespace ObneNex.sce_bouncycastle
             inputStream.close();
             outputStream.close();
 
-            long resultSize = len;
-            return resultSize;
+            return len;
         }
 
         public byte[] Decrypt(byte[] cipherText, SecretKey key)
@@ -110,8 +102,7 @@ namespace ObneNex.sce_bouncycastle
                 result = reBuffer;
             }
 
-            byte[] result2 = result;
-            return result2;
+            return result;
         }
 
         public byte[] DecryptBlock(byte[] cipherText)
@@ -121,8 +112,7 @@ namespace ObneNex.sce_bouncycastle
             int processSize = cipher.ProcessBytes(cipherText, 0, cipherText.Length, outByteArray, 0);
             Array.Resize(ref outByteArray, processSize);
 
-            byte[] result = outByteArray;
-            return result;
+            return outByteArray;
         }
 
         public byte[] DecryptFinalBlock(byte[] cipherText)
@@ -140,15 +130,13 @@ namespace ObneNex.sce_bouncycastle
                 plainText = reBuffer;
             }
 
-            byte[] result = plainText;
-            return result;
+            return plainText;
         }
 
         public long Decrypt(ObneNex.io.InputStream inputStream, ObneNex.io.OutputStream outputStream, SecretKey key)
         {
             byte[] digest = new byte[0];
-            long result = Decrypt(inputStream, outputStream, key, null, ref digest);
-            return result;
+            return Decrypt(inputStream, outputStream, key, null, ref digest);
         }
 
         public long Decrypt(ObneNex.io.InputStream inputStream, ObneNex.io.OutputStream outputStream, SecretKey key, Digester digester, ref byte[] digest)
@@ -201,8 +189,7 @@ namespace ObneNex.sce_bouncycastle
                 outputStream.close();
             }
 
-            long resultSize = len;
-            return resultSize;
+            return len;
         }
 
         public void initBlock(bool forEncryption, byte[] iv, SecretKey key)
@@ -214,8 +201,7 @@ namespace ObneNex.sce_bouncycastle
 
         public SecretKey GenerateSecretKey()
         {
-            var key = new BouncyCastleSecretKey();
-            return key;
+            return new BouncyCastleSecretKey();
         }
         public ICipherParameters GetIV(ICipherParameters inner)
         {

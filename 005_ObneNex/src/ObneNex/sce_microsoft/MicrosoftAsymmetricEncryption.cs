@@ -13,17 +13,14 @@ namespace ObneNex.sce_microsoft
 
         public static MicrosoftAsymmetricEncryption Get()
         {
-            var asymmetricEncryption = new MicrosoftAsymmetricEncryption();
-            return asymmetricEncryption;
+            return new MicrosoftAsymmetricEncryption();
         }
 
         public RSA GetCipher()
         {
             var param = new CspParameters();
 
-            RSA cryptor = new RSACryptoServiceProvider(param);
-
-            return cryptor;
+            return new RSACryptoServiceProvider(param);
         }
 
         public byte[] Encrypt(byte[] plainText, Key key)
@@ -44,9 +41,7 @@ namespace ObneNex.sce_microsoft
                 param = ((MicrosoftPrivateKey)key).GetKey();
             }
             cryptor.ImportParameters(param);
-            byte[] result = cryptor.Encrypt(plainText, false);
-
-            return result;
+            return cryptor.Encrypt(plainText, false);
         }
 
         public byte[] Decrypt(byte[] cipherText, Key key)
@@ -54,8 +49,7 @@ namespace ObneNex.sce_microsoft
             var cryptor = (RSACryptoServiceProvider)GetCipher();
             RSAParameters param = ((MicrosoftPrivateKey)key).GetKey();
             cryptor.ImportParameters(param);
-            byte[] result = cryptor.Decrypt(cipherText, false);
-            return result;
+            return cryptor.Decrypt(cipherText, false);
         }
 
         public KeyPair GenerateKeyPair()
@@ -63,8 +57,7 @@ namespace ObneNex.sce_microsoft
             var keyGenerator = new RSACryptoServiceProvider(2048);
             var privateParams = keyGenerator.ExportParameters(true);
             var publicParams = keyGenerator.ExportParameters(false);
-            var keyPair = new MicrosoftKeyPair(publicParams, privateParams);
-            return keyPair;
+            return new MicrosoftKeyPair(publicParams, privateParams);
         }
     }
 }

@@ -7,29 +7,26 @@ namespace ObneNex.sce_microsoft
     public class MicrosoftDigester : Digester
     {
 
-        private HashAlgorithm IDigester;
+        private HashAlgorithm hasher;
         public MicrosoftDigester()
         {
-            IDigester = GetHasher();
+            hasher = GetHasher();
         }
 
         public static MicrosoftDigester Get()
         {
-            var digester = new MicrosoftDigester();
-            return digester;
+            return new MicrosoftDigester();
         }
 
         public HashAlgorithm GetHasher()
         {
-            HashAlgorithm hasher = new SHA1Managed();
-            return hasher;
+            return new SHA1Managed();
         }
 
         public byte[] UpdateAndDigest(byte[] content)
         {
             Update(content, 0, content.Length);
-            byte[] result = Digest();
-            return result;
+            return Digest();
         }
 
         public byte[] UpdateAndDigest(File content)
@@ -44,20 +41,18 @@ namespace ObneNex.sce_microsoft
             }
             input.close();
             byte[] byteContent = output.toByteArray();
-            byte[] result = UpdateAndDigest(byteContent);
-            return result;
+            return UpdateAndDigest(byteContent);
         }
 
         public void Update(byte[] data, int offset, int length)
         {
-            IDigester.TransformBlock(data, offset, length, data, offset);
+            hasher.TransformBlock(data, offset, length, data, offset);
         }
 
         public byte[] Digest()
         {
-            IDigester.TransformFinalBlock(new byte[0], 0, 0);
-            byte[] result = IDigester.Hash;
-            return result;
+            hasher.TransformFinalBlock(new byte[0], 0, 0);
+            return hasher.Hash;
         }
     }
 }

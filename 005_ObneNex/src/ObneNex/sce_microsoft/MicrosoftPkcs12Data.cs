@@ -20,14 +20,12 @@ namespace ObneNex.sce_microsoft
 
         public Key GetPrivateKey()
         {
-            Key result = this.privateKey;
-            return result;
+            return this.privateKey;
         }
 
         public X509Certificate GetCertificate()
         {
-            X509Certificate result = this.cert;
-            return result;
+            return this.cert;
         }
     }
 }

@@ -17,8 +17,7 @@ namespace ObneNex.sce_microsoft
 
         public static MicrosoftPkcs12er Get()
         {
-            var pkcs12er = new MicrosoftPkcs12er();
-            return pkcs12er;
+            return new MicrosoftPkcs12er();
         }
 
         public Pkcs12Data Load(ObneNex.io.InputStream inputStream, string password)
@@ -35,8 +34,8 @@ namespace ObneNex.sce_microsoft
             ObneNex.p7.security.X509Certificate cert = null;
 
             var x509cert2 = new X509Certificate2(output.toByteArray(), password, X509KeyStorageFlags.Exportable);
-            var publicKeyParameters = (RSACryptoServiceProvider)x509cert2.PublicKey.Key;
-            var publicParams = publicKeyParameters.ExportParameters(false);
+            var publicRsa = (RSACryptoServiceProvider)x509cert2.PublicKey.Key;
+            var publicParams = publicRsa.ExportParameters(false);
 
             var rsa = (RSACryptoServiceProvider)x509cert2.PrivateKey;
 
@@ -50,10 +49,7 @@ namespace ObneNex.sce_microsoft
             var pubKey = new MicrosoftPublicKey(publicParams);
             cert = new ObneNex.p7.security.X509Certificate(certContent, issuer, subject, serial, pubKey);
 
-            var result = new MicrosoftPkcs12Data(new MicrosoftPrivateKey(privateParams), cert);
-
-
-            return result;
+            return new MicrosoftPkcs12Data(new MicrosoftPrivateKey(privateParams), cert);
         }
     }
 }

@@ -14,26 +14,22 @@ namespace ObneNex.sce_microsoft
 
         public string GetAlgorithm()
         {
-            string algorithm = cc.aao(1183835702);
-            return algorithm;
+            return cc.aao(1183835702);
         }
 
         public string GetFormat()
         {
-            string format = cc.aao(1183757088);
-            return format;
+            return cc.aao(1183757088);
         }
 
         public RSAParameters GetKey()
         {
-            RSAParameters result = this.publicKey;
-            return result;
+            return this.publicKey;
         }
 
         public byte[] GetEncoded()
         {
-            byte[] result = null;
-            return result;
+            return null;
         }
     }
 }

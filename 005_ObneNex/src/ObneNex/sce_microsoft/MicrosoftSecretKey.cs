@@ -23,20 +23,17 @@ namespace ObneNex.sce_microsoft
 
         public string GetAlgorithm()
         {
-            string algorithm = cc.aao(1183841748);
-            return algorithm;
+            return cc.aao(1183841748);
         }
 
         public string GetFormat()
         {
-            string format = cc.aao(1183836566);
-            return format;
+            return cc.aao(1183836566);
         }
 
         public byte[] GetEncoded()
         {
-            var result = this.key;
-            return result;
+            return this.key;
         }
     }
 }

@@ -30,7 +30,7 @@ using ObneNex.p7.asn1;
 
         public byte[] SignByContent(byte[] content, PrivateKey key)
         {
-            RSACryptoServiceProvider cipher = (RSACryptoServiceProvider) GetCipher();
+            RSA cipher = GetCipher();
             RSAParameters parameters;
             if (key is p7.security.PublicKeyParameter)
             {
@@ -41,7 +41,7 @@ using ObneNex.p7.asn1;
                 parameters = ((MicrosoftPrivateKey) key).GetKey();
             }
             cipher.ImportParameters(parameters);
-            RSAPKCS1SignatureFormatter signer = (RSAPKCS1SignatureFormatter) GetSigner(cipher);
+            AsymmetricSignatureFormatter signer = GetSigner(cipher);
             signer.SetHashAlgorithm("SHA1");
             // The formatter signs a hash, so the content is hashed first.
             return signer.CreateSignature(new SHA1Managed().ComputeHash(content));

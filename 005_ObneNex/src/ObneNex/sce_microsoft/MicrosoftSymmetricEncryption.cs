@@ -31,34 +31,31 @@ using ObneNex.io;
 
         public byte[] EncryptBlock(byte[] plainText)
         {
-            ByteArrayInputStream stream = new ByteArrayInputStream(plainText);
-            ByteArrayOutputStream stream2 = new ByteArrayOutputStream();
-            long plainTextSize = 0L;
+            ByteArrayInputStream input = new ByteArrayInputStream(plainText);
+            ByteArrayOutputStream output = new ByteArrayOutputStream();
             ICryptoTransform blockCipher = GetBlockCipher();
-            byte[] buffer = new byte[0x2000];
-            byte[] dstBuffer = new byte[0x2710];
-            int dstOffset;
+            byte[] buffer = new byte[8192];
+            byte[] dstBuffer = new byte[10000];
+            int read;
             while (true)
             {
-                dstOffset = stream.read(buffer, 0, blockCipher.InputBlockSize);
-                if (dstOffset < blockCipher.InputBlockSize)
+                read = input.read(buffer, 0, blockCipher.InputBlockSize);
+                if (read < blockCipher.InputBlockSize)
                 {
                     break;
                 }
-                int count = blockCipher.TransformBlock(buffer, 0, dstOffset, dstBuffer, 0);
-                plainTextSize += count;
-                stream2.write(dstBuffer, 0, count);
+                int count = blockCipher.TransformBlock(buffer, 0, read, dstBuffer, 0);
+                output.write(dstBuffer, 0, count);
             }
-            if ((dstOffset != -1) && (dstOffset != 0))
+            if ((read != -1) && (read != 0))
             {
-                int lastCount = blockCipher.TransformBlock(buffer, 0, dstOffset, dstBuffer, 0);
-                plainTextSize += lastCount;
-                stream2.write(dstBuffer, 0, lastCount);
+                int lastCount = blockCipher.TransformBlock(buffer, 0, read, dstBuffer, 0);
+                output.write(dstBuffer, 0, lastCount);
             }
-            stream2.flush();
-            stream.close();
-            stream2.close();
-            return stream2.toByteArray();
+            output.flush();
+            input.close();
+            output.close();
+            return output.toByteArray();
         }
 
         public byte[] EncryptFinalBlock(byte[] plainText)
@@ -69,7 +66,7 @@ using ObneNex.io;
 
         public byte[] Encrypt(byte[] plainText, SecretKey key)
         {
-            TripleDESCryptoServiceProvider cipher = (TripleDESCryptoServiceProvider) GetCipher();
+            SymmetricAlgorithm cipher = GetCipher();
             cipher.Key = key.GetEncoded();
             cipher.IV = new byte[8];
             ICryptoTransform transform = cipher.CreateEncryptor();
@@ -79,12 +76,12 @@ using ObneNex.io;
         public long Encrypt(InputStream inputStream, OutputStream outputStream, SecretKey key)
         {
             long total = 0L;
-            TripleDESCryptoServiceProvider cipher = (TripleDESCryptoServiceProvider) GetCipher();
+            SymmetricAlgorithm cipher = GetCipher();
             cipher.Key = key.GetEncoded();
             cipher.IV = new byte[8];
             ICryptoTransform transform = cipher.CreateEncryptor();
-            byte[] buffer = new byte[0x2000];
-            byte[] dst = new byte[0x2710];
+            byte[] buffer = new byte[8192];
+            byte[] dst = new byte[10000];
             while (true)
             {
                 int read = inputStream.read(buffer, 0, transform.InputBlockSize);
@@ -113,8 +110,7 @@ using ObneNex.io;
         public byte[] Decrypt(byte[] cipherText, SecretKey key)
         {
             byte[] buffer;
-            byte[] result;
-            TripleDESCryptoServiceProvider cipher = (TripleDESCryptoServiceProvider) GetCipher();
+            SymmetricAlgorithm cipher = GetCipher();
             cipher.Key = key.GetEncoded();
             cipher.IV = new byte[8];
             ICryptoTransform transform = cipher.CreateDecryptor();
@@ -127,46 +123,41 @@ using ObneNex.io;
                 Array.Copy(outputBuffer, 0, buffer, 0, length);
                 outputBuffer = buffer;
             }
-            result = outputBuffer;
-            return result;
+            return outputBuffer;
         }
 
         public byte[] DecryptBlock(byte[] cipherText)
         {
-            ByteArrayInputStream stream = new ByteArrayInputStream(cipherText);
-            ByteArrayOutputStream stream2 = new ByteArrayOutputStream();
-            long plainTextSize = 0L;
+            ByteArrayInputStream input = new ByteArrayInputStream(cipherText);
+            ByteArrayOutputStream output = new ByteArrayOutputStream();
             ICryptoTransform blockCipher = GetBlockCipher();
-            byte[] buffer = new byte[0x2000];
-            byte[] dstBuffer = new byte[0x2710];
-            int dstOffset;
+            byte[] buffer = new byte[8192];
+            byte[] dstBuffer = new byte[10000];
+            int read;
             while (true)
             {
-                dstOffset = stream.read(buffer, 0, blockCipher.InputBlockSize);
-                if (dstOffset < blockCipher.InputBlockSize)
+                read = input.read(buffer, 0, blockCipher.InputBlockSize);
+                if (read < blockCipher.InputBlockSize)
                 {
                     break;
                 }
-                int count = blockCipher.TransformBlock(buffer, 0, dstOffset, dstBuffer, 0);
-                plainTextSize += count;
-                stream2.write(dstBuffer, 0, count);
+                int count = blockCipher.TransformBlock(buffer, 0, read, dstBuffer, 0);
+                output.write(dstBuffer, 0, count);
             }
-            if ((dstOffset != 0) && (dstOffset != -1))
+            if ((read != 0) && (read != -1))
             {
-                int lastCount = blockCipher.TransformBlock(buffer, 0, dstOffset, dstBuffer, 0);
-                plainTextSize += lastCount;
-                stream2.write(dstBuffer, 0, lastCount);
+                int lastCount = blockCipher.TransformBlock(buffer, 0, read, dstBuffer, 0);
+                output.write(dstBuffer, 0, lastCount);
             }
-            stream2.flush();
-            stream.close();
-            stream2.close();
-            return stream2.toByteArray();
+            output.flush();
+            input.close();
+            output.close();
+            return output.toByteArray();
         }
 
         public byte[] DecryptFinalBlock(byte[] cipherText)
         {
             byte[] buffer;
-            byte[] result;
             ICryptoTransform blockCipher = GetBlockCipher();
             int paddedLength = ((int) Math.Ceiling(((double) cipherText.Length) / ((double) blockCipher.OutputBlockSize))) * blockCipher.OutputBlockSize;
             byte[] outputBuffer = blockCipher.TransformFinalBlock(cipherText, 0, cipherText.Length);
@@ -177,8 +168,7 @@ using ObneNex.io;
                 Array.Copy(outputBuffer, 0, buffer, 0, length);
                 outputBuffer = buffer;
             }
-            result = outputBuffer;
-            return result;
+            return outputBuffer;
         }
 
         public long Decrypt(InputStream inputStream, OutputStream outputStream, SecretKey key)
@@ -190,12 +180,12 @@ using ObneNex.io;
         public long Decrypt(InputStream inputStream, OutputStream outputStream, SecretKey key, Digester digester, ref byte[] digest)
         {
             long total = 0L;
-            TripleDESCryptoServiceProvider cipher = (TripleDESCryptoServiceProvider) GetCipher();
+            SymmetricAlgorithm cipher = GetCipher();
             cipher.Key = key.GetEncoded();
             cipher.IV = new byte[8];
             ICryptoTransform transform = cipher.CreateDecryptor();
-            byte[] buffer = new byte[0x2000];
-            byte[] dst = new byte[0x2710];
+            byte[] buffer = new byte[8192];
+            byte[] dst = new byte[10000];
             try
             {
                 while (true)
@@ -241,7 +231,7 @@ using ObneNex.io;
 
         public void initBlock(bool forEncryption, byte[] iv, SecretKey key)
         {
-            TripleDESCryptoServiceProvider cipher = (TripleDESCryptoServiceProvider) GetCipher();
+            SymmetricAlgorithm cipher = GetCipher();
             cipher.Key = key.GetEncoded();
             cipher.IV = iv;
             this.blockTransform = forEncryption ? cipher.CreateEncryptor() : cipher.CreateDecryptor();
