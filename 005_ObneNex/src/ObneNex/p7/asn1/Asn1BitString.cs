@@ -111,41 +111,41 @@ namespace ObneNex.p7.asn1 {
                 return new byte[] { 0 };
             }
 
-            ByteArrayOutputStream noDunno = new ByteArrayOutputStream();
+            ByteArrayOutputStream output = new ByteArrayOutputStream();
             // Get the remainder, and write it into leading address
             // If it is not remainders of 8, then it should be 8 - remainder.
             int remainder = bits.size() % 8;
             // The leading byte counts the padding bits in the last byte. For example, 10 bits give
             // remainder 2 and a leading byte of 6; a multiple of 8 gives 0.
-            byte leadingAddr = 0;
+            byte unusedBits = 0;
             if (remainder > 0) {
-                leadingAddr = (byte)(8 - remainder);
+                unusedBits = (byte)(8 - remainder);
             }
             // The unused-bits byte must come before the data bytes.
-            noDunno.write(leadingAddr);
+            output.write(unusedBits);
 
-            byte recordByte = 0;
+            byte currentByte = 0;
             int shiftRight = 7;
             // This walks from the highest index down, mirroring the decoder, which stored the
             // first wire bit at the highest index. Bits are packed most significant first.
             for (int i = bits.size() - 1; i >= 0; i--) {
-                recordByte |= (byte)(bits.get(i) ? (1 << shiftRight) : 0);
+                currentByte |= (byte)(bits.get(i) ? (1 << shiftRight) : 0);
                 shiftRight--;
 
                 // A full byte is flushed after eight bits. When i reaches 0 mid-byte, the partial
                 // byte is written with its low padding bits left zero.
                 if (shiftRight == -1) {
-                    noDunno.write(recordByte);
-                    recordByte = 0;
+                    output.write(currentByte);
+                    currentByte = 0;
                     shiftRight = 7;
                 }
                 else if (i == 0) {
                     // Last bit: write the partial byte
-                    noDunno.write(recordByte);
+                    output.write(currentByte);
                 }
             }
 
-            return noDunno.toByteArray();
+            return output.toByteArray();
         }
 
         /// <summary>

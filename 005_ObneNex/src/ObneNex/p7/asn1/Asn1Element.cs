@@ -126,16 +126,16 @@ namespace ObneNex.p7.asn1 {
             }
             else {
                 List<int> accPath = new ArrayList<int>();
-                Asn1Element tNord = this;
+                Asn1Element node = this;
                 // Climbs through the parents, putting each position at the front. If any ancestor
                 // has relPos_ -1, the whole path is null.
                 while (true) {
-                    if (tNord == null) {
+                    if (node == null) {
                         break;
                     }
-                    else if (tNord.relPos_ != -1) {
-                        accPath.add(0, tNord.relPos_);
-                        tNord = tNord.parent_;
+                    else if (node.relPos_ != -1) {
+                        accPath.add(0, node.relPos_);
+                        node = node.parent_;
                     }
                     else {
                         return null;

@@ -34,16 +34,16 @@ namespace ObneNex.p7.asn1 {
         /// <exception cref="BerConversionException">If the format parameter
         /// cannot be parsed properly, i.e. it is malformed</exception>
         public Asn1GeneralizedTime(byte[] value) {
-            DateTime tartihsaat;
+            DateTime dateTime;
             try {
                 // The whole input must match the exact format under the invariant culture. A
                 // FormatException is wrapped, while other exceptions pass through unchanged.
-                tartihsaat = DateTime.ParseExact(Encoding.ASCII.GetString(value), cc.aao(1183755236), System.Globalization.CultureInfo.InvariantCulture);
+                dateTime = DateTime.ParseExact(Encoding.ASCII.GetString(value), cc.aao(1183755236), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (FormatException ex) {
                 throw new BerConversionException(cc.aao(1183755215), ex);
             }
-            this.dateValue = tartihsaat;
+            this.dateValue = dateTime;
         }
 
         /// <summary>
@@ -64,8 +64,7 @@ namespace ObneNex.p7.asn1 {
             // The suffix is appended after the formatted value. DateTime.ToString does no
             // time-zone conversion, so the value is written as stored.
             string myString = this.dateValue.ToString(cc.aao(1183791536)) + cc.aao(1183787953); // UTC timestamp
-            byte[] resultArr = Encoding.ASCII.GetBytes(myString);
-            return resultArr;
+            return Encoding.ASCII.GetBytes(myString);
         }
 
         /// <summary>

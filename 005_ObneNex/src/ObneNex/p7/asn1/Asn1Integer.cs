@@ -45,8 +45,7 @@ namespace ObneNex.p7.asn1 {
         public override byte[] encode() {
             // The content is exactly what BigInteger.toByteArray returns, with no further trimming
             // here.
-            byte[] resultArr = integerValue.toByteArray();
-            return resultArr;
+            return integerValue.toByteArray();
         }
 
         /// <summary>
@@ -80,8 +79,7 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <returns>String representation of this element.</returns>
         public override string toString() {
-            string myString = this.integerValue.toString();
-            return myString;
+            return this.integerValue.toString();
         }
     }
 }

@@ -40,8 +40,7 @@ namespace ObneNex.p7.asn1 {
         /// <returns>Empty byte array.</returns>
         public override byte[] encode() {
             // NULL content is always empty, whatever bytes were passed to the constructor.
-            byte[] bye = new byte[0];
-            return bye;
+            return new byte[0];
         }
 
         /// <summary>

@@ -26,13 +26,13 @@ namespace ObneNex.p7.asn1 {
             
             foreach (byte myByte in bytes) {
                 // A clear high bit marks the last byte of a subidentifier. Each byte adds 7 bits.
-                bool contin = (myByte & 0x80) == 0;
-                byte mine = (byte)(myByte & 127);
+                bool lastByte = (myByte & 0x80) == 0;
+                byte low7Bits = (byte)(myByte & 127);
                 // Accumulates base 128. For example, 0x86 0x48 gives 6 * 128 + 72 = 840.
                 number *= 128;
-                number += mine;
+                number += low7Bits;
 
-                if (contin) {
+                if (lastByte) {
                     if (oidString.Length == 0) {
                         // The first subidentifier packs two arcs as X * 40 + Y. For example, 42
                         // splits into 1 and 2.
@@ -74,45 +74,45 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <returns>A byte array representing this OBJECT IDENTIFIER.</returns>
         public override byte[] encode() {
-            string oldString = oid.toString();
-            ObneNex.p7.util.List<byte> es = new ObneNex.p7.util.ArrayList<byte>();
-            string[] n3 = oldString.Split(new char[] { '.' });
+            string dotted = oid.toString();
+            ObneNex.p7.util.List<byte> encoded = new ObneNex.p7.util.ArrayList<byte>();
+            string[] arcs = dotted.Split(new char[] { '.' });
             // Holds one fewer entry than there are arcs, because the first two arcs merge. An OID
-            // with fewer than two arcs fails here or on n3[1].
-            int[] n4 = new int[n3.Length - 1];
+            // with fewer than two arcs fails here or on arcs[1].
+            int[] subidentifiers = new int[arcs.Length - 1];
 
             // For example, "1.2.840" yields the values 42 and 840.
-            n4[0] = ObneNex.p7.lang.Integer.parseInt(n3[0]) * 40 + ObneNex.p7.lang.Integer.parseInt(n3[1]);
+            subidentifiers[0] = ObneNex.p7.lang.Integer.parseInt(arcs[0]) * 40 + ObneNex.p7.lang.Integer.parseInt(arcs[1]);
 
-            for (int i = 2; i < n3.Length; i++) {
-                n4[i - 1] = ObneNex.p7.lang.Integer.parseInt(n3[i]);
+            for (int i = 2; i < arcs.Length; i++) {
+                subidentifiers[i - 1] = ObneNex.p7.lang.Integer.parseInt(arcs[i]);
             }
 
             // Built back to front, with each byte inserted at index 0 so the output ends up most
             // significant first. For example, 840 gives 72 (0x48), then 6 with the high bit set
             // (0x86), producing 0x86 0x48.
-            for (int i = n4.Length - 1; i >= 0; i--) {
-                int frac = n4[i];
-                int mine = 0;
+            for (int i = subidentifiers.Length - 1; i >= 0; i--) {
+                int remaining = subidentifiers[i];
+                int continuationBit = 0;
                 // A zero arc still needs one 0x00 byte, because the loop below would emit nothing.
-                if (frac == 0) {
-                    es.add(0, (byte)mine);
+                if (remaining == 0) {
+                    encoded.add(0, (byte)continuationBit);
                 }
                 else {
-                    while (frac > 0) {
-                        es.add(0, (byte)(mine + (frac % 128)));
-                        frac = frac / 128;
-                        mine = 128;
+                    while (remaining > 0) {
+                        encoded.add(0, (byte)(continuationBit + (remaining % 128)));
+                        remaining = remaining / 128;
+                        continuationBit = 128;
                     }
                 }
             }
 
-            byte[] mine0 = new byte[es.size()];
-            for (int i = 0; i < es.size(); i++) {
-                mine0[i] = (byte)es.get(i);
+            byte[] result = new byte[encoded.size()];
+            for (int i = 0; i < encoded.size(); i++) {
+                result[i] = (byte)encoded.get(i);
             }
 
-            return mine0;
+            return result;
         }
 
         /// <summary>
@@ -145,8 +145,7 @@ namespace ObneNex.p7.asn1 {
         /// </summary>
         /// <returns>String representation of this element.</returns>
         public override string toString() {
-            string myString = oid.toString();
-            return myString;
+            return oid.toString();
         }
 
         /// <summary>

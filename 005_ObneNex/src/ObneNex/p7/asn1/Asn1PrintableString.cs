@@ -44,8 +44,7 @@ namespace ObneNex.p7.asn1 {
         public override byte[] encode() {
             // Characters outside ASCII are written as '?'. This class does not check the
             // PrintableString character set.
-            byte[] resultArr = Encoding.ASCII.GetBytes(text);
-            return resultArr;
+            return Encoding.ASCII.GetBytes(text);
         }
 
         /// <summary>

@@ -26,16 +26,16 @@ namespace ObneNex.p7.asn1 {
         /// <exception cref="BerConversionException">If the format parameter
         /// cannot be parsed properly, i.e. it is malformed</exception>
         public Asn1UtcTime(byte[] value) {
-            DateTime tartihsaat;
+            DateTime dateTime;
             try {
                 // Parsing uses the same format string as Asn1GeneralizedTime. Only the error
                 // message and the tag differ.
-                tartihsaat = DateTime.ParseExact(Encoding.ASCII.GetString(value), cc.aao(1183755236), System.Globalization.CultureInfo.InvariantCulture);
+                dateTime = DateTime.ParseExact(Encoding.ASCII.GetString(value), cc.aao(1183755236), System.Globalization.CultureInfo.InvariantCulture);
             }
             catch (FormatException ex) {
                 throw new BerConversionException(cc.aao(1183754415), ex);
             }
-            this.dateValue = tartihsaat;
+            this.dateValue = dateTime;
         }
 
         /// <summary>
@@ -57,8 +57,7 @@ namespace ObneNex.p7.asn1 {
             // Encoding uses the same format and suffix as Asn1GeneralizedTime, and no time-zone
             // conversion is applied.
             string myString = this.dateValue.ToString(cc.aao(1183791536)) + cc.aao(1183787953); // UTC timestamp
-            byte[] resultArr = Encoding.ASCII.GetBytes(myString);
-            return resultArr;
+            return Encoding.ASCII.GetBytes(myString);
         }
 
         /// <summary>

@@ -128,7 +128,7 @@ namespace ObneNex.p7.asn1
 		/// </summary>
 		static byte[] getBytesForLength (long length)
 		{
-			if (length > 2147483647) {
+			if (length > int.MaxValue) {
 				throw new BerConversionException (cc.aao(1183754396) + length + cc.aao(1183754350));
 			}
 			return getBytesForLength ((int)length);
@@ -140,9 +140,7 @@ namespace ObneNex.p7.asn1
 			byte[] tl = new byte[length.Length + 1];
 			tl [0] = header;
 			Array.Copy (length, 0, tl, 1, length.Length);
-			LinkedByteBuffer lbb = new LinkedByteBuffer ().append (tl).append (content);
-
-			return lbb;
+			return new LinkedByteBuffer ().append (tl).append (content);
 		}
 		
 		static bool isPrimitive (byte header)
@@ -153,8 +151,7 @@ namespace ObneNex.p7.asn1
 		
 		static Asn1Element remove (List<Asn1Element> l)
 		{
-			Asn1Element asn1e = l.remove (0);
-			return asn1e;
+			return l.remove (0);
 		}
 		
 		/// <summary>
@@ -344,9 +341,9 @@ namespace ObneNex.p7.asn1
 		int[] getLengthIn ()
 		{
 			int b = getByteOrThrow ();
-			int l13f = b & 0x7f;
+			int lengthBits = b & 0x7f;
 				
-			if (b == l13f) {	// decide, whether it is a simple 7bit length or the 1<<7 bit is set
+			if (b == lengthBits) {	// decide, whether it is a simple 7bit length or the 1<<7 bit is set
 				return new int[] {1, b};
 			}
 				
@@ -358,7 +355,7 @@ namespace ObneNex.p7.asn1
 			// the lower 7 bits give the number of length bytes that follow
 			
 			int length = 0;
-			for (int i = 0; i < l13f; i++) {
+			for (int i = 0; i < lengthBits; i++) {
 				int b2 = getByteOrThrow () & 0xff;
 				// If any of the top 9 bits is already set, the next shift by 8 would overflow 31
 				// bits.
@@ -368,7 +365,7 @@ namespace ObneNex.p7.asn1
 				length = (length << 8) | b2;
 			}
 			
-			return new int[] {l13f + 1, length};
+			return new int[] {lengthBits + 1, length};
 		}
 		
 		/// <summary>
@@ -429,21 +426,21 @@ namespace ObneNex.p7.asn1
 		
 		byte[] getBytesForValueIn (int number)
 		{
-			int getted = 0;
+			int filled = 0;
 			// Starts with at most 64 KiB and doubles as data arrives, so a large declared length
 			// does not allocate everything before the bytes actually exist.
 			byte[] bytes = new byte[Math.Min (number, 65536)];
-			while (getted < number) {
-				if (getted == bytes.Length) {
+			while (filled < number) {
+				if (filled == bytes.Length) {
 					byte[] larger = new byte[(int) Math.Min ((long) number, (long) bytes.Length * 2)];
-					Array.Copy (bytes, 0, larger, 0, getted);
+					Array.Copy (bytes, 0, larger, 0, filled);
 					bytes = larger;
 				}
-				int got2 = bis.read (bytes, getted, bytes.Length - getted);
-				if (got2 <= 0) {
+				int got = bis.read (bytes, filled, bytes.Length - filled);
+				if (got <= 0) {
 					throw new BerConversionException (cc.aao(1183753685)); // berEncodedValue inconsistent: length longer than actual length
 				}
-				getted += got2;
+				filled += got;
 			}
 			if (redirectOutputStream != null) {
 				redirectOutputStream.write (bytes);
@@ -479,8 +476,7 @@ namespace ObneNex.p7.asn1
 		
 		public static Asn1Element[] synchronousDecode (byte[] berEncodedValue)
 		{
-			Asn1Element[] result = synchronousDecode (new ByteArrayInputStream (berEncodedValue));
-			return result;
+			return synchronousDecode (new ByteArrayInputStream (berEncodedValue));
 		}
 		
 		public static Asn1Element[] synchronousDecode (InputStream berEncodedValue)

@@ -21,18 +21,18 @@ namespace ObneNex.p7.asn1
 		
 		public static Builder sequence (params object[] contents)
 		{
-			Builder ase = new Builder ();
-			ase.type = typeof(Asn1Sequence);
-			ase.contents = makeListFromArray (contents);
-			return ase; 
+			Builder builder = new Builder ();
+			builder.type = typeof(Asn1Sequence);
+			builder.contents = makeListFromArray (contents);
+			return builder; 
 		}
 		
 		public static Builder set (params object[] contents)
 		{
-			Builder ase = new Builder ();
-			ase.type = typeof(Asn1Set);
-			ase.contents = makeListFromArray (contents);
-			return ase; 
+			Builder builder = new Builder ();
+			builder.type = typeof(Asn1Set);
+			builder.contents = makeListFromArray (contents);
+			return builder; 
 		}
 		
 		/// <summary>
@@ -40,11 +40,11 @@ namespace ObneNex.p7.asn1
 		/// </summary>
 		public static Builder customConstructed(int header, params object[] contents)
 		{
-			Builder ase = new Builder();
-			ase.type = typeof(Asn1CustomConstructed);
-			ase.tag = header;
-			ase.contents = makeListFromArray (contents);
-			return ase; 
+			Builder builder = new Builder();
+			builder.type = typeof(Asn1CustomConstructed);
+			builder.tag = header;
+			builder.contents = makeListFromArray (contents);
+			return builder; 
 		}
 		
 		public void add(object element)

@@ -125,9 +125,7 @@ namespace ObneNex.p7.asn1
 				pos = -(pos + 2);
 			}
 			
-			byte result = getByteAt(elements.get(pos), (int) (bytePos - positions.get(pos)));		
-
-			return result;
+			return getByteAt(elements.get(pos), (int) (bytePos - positions.get(pos)));
 		}
 		
 		/// <summary>
@@ -144,7 +142,7 @@ namespace ObneNex.p7.asn1
 		
 		public byte[] toByteArray()
 		{
-			if (totalSize > 2147483647) {
+			if (totalSize > int.MaxValue) {
 				throw new System.IndexOutOfRangeException (cc.aao(1183756244));
 			}
 			
@@ -161,7 +159,7 @@ namespace ObneNex.p7.asn1
 					try {
 						((DelayedBlock)o).write (baros);
 					} catch (IOException e) {
-						System.Console.WriteLine (e.Message.ToString());
+						System.Console.WriteLine (e.Message);
 						throw;
 					}
 				}
@@ -180,7 +178,7 @@ namespace ObneNex.p7.asn1
 					try {
 						((DelayedBlock)o).write (os);
 					} catch (IOException e) {
-						System.Console.WriteLine (e.Message.ToString());
+						System.Console.WriteLine (e.Message);
 						throw;
 					}
 				}

@@ -79,8 +79,7 @@ namespace ObneNex.p7.asn1
 		
 		public override global::System.IO.Stream getStream ()
 		{
-			global::System.IO.Stream st = inputStream.getStream();
-			return st;
+			return inputStream.getStream();
 		}
 	}
 }

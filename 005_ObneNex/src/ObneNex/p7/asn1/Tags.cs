@@ -49,20 +49,17 @@ namespace ObneNex.p7.asn1
 		/// </summary>
 		public static byte getTag (Type klass)
 		{
-			byte retVal = lookup[klass];
-			return retVal;
+			return lookup[klass];
 		}
 		
 		public static Type getType (byte tag)
 		{
-			Type retVal = inverseLookup[tag]; 
-			return retVal;
+			return inverseLookup[tag];
 		}
 		
 		public static bool isKnownTag (byte tag)
 		{
-			bool retVal = inverseLookup.ContainsKey (tag);
-			return retVal;
+			return inverseLookup.ContainsKey (tag);
 		}
 		
 	}

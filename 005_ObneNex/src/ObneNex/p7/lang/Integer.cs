@@ -5,10 +5,8 @@ namespace ObneNex.p7.lang
 		public const int MAX_VALUE = 2147483647;
 		public static int parseInt (string s)
 		{
-			int i;
 			// Throws a FormatException or an OverflowException for input that is not an int.
-			i = System.Convert.ToInt32(s);
-			return i;
+			return System.Convert.ToInt32(s);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace ObneNex.p7.lang
 		
 		public override string ToString ()
 		{
-			string s = toString ();
-			return s;
+			return toString ();
 		}
 	}
 }

@@ -21,15 +21,13 @@ namespace ObneNex.p7.math
 		
 		public byte[] toByteArray ()
 		{
-			byte[] result = value;
-			return result;
+			return value;
 		}
 
 		public override string toString ()
 		{
             // Reads the bytes as a big-endian two's-complement value.
-            string s = new Org.BouncyCastle.Math.BigInteger(value).ToString();
-			return s;
+            return new Org.BouncyCastle.Math.BigInteger(value).ToString();
 		}
 	}
 }
