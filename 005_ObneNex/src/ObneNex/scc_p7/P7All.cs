@@ -119,8 +119,7 @@ namespace ObneNex.scc_p7
 						certificates,
 						signerInfos)));
 			
-			List<Asn1Element> ret = result.output();
-			return ret;
+			return result.output();
 		}
 		
 		private P7RecipientInfo[] recipientInfos;

@@ -80,9 +80,9 @@ namespace ObneNex.scc_p7
 			for(int i = 0; i < senders.Length; i++)
 			{
 				Pkcs12Data pkcs12 = senders[i];
-				byte[] encryptedDigest = signAlgorithm.SignByDigest(digest, pkcs12.GetPrivateKey());
-				byte[] decryptedDigest = symmetricAlgorithm.Encrypt(encryptedDigest, secretKey);
-				signerInfos[i] = new P7SignerInfo(pkcs12.GetCertificate(), decryptedDigest);
+				byte[] signedDigest = signAlgorithm.SignByDigest(digest, pkcs12.GetPrivateKey());
+				byte[] encryptedDigest = symmetricAlgorithm.Encrypt(signedDigest, secretKey);
+				signerInfos[i] = new P7SignerInfo(pkcs12.GetCertificate(), encryptedDigest);
 			}
 		}
 		

@@ -11,7 +11,7 @@ namespace ObneNex.scc_p7
 			/// Turns the collected certificate elements into a certificate and starts a new
 			/// collection.
 			/// </summary>
-			private void eri()
+			private void addCollectedCertificate()
 			{
 				byte[] encodedCertificate = BerConverter.encode(certificateElements).toByteArray();
 				certificates.@add(new X509Certificate(encodedCertificate));

@@ -36,8 +36,7 @@ namespace ObneNex.scc_p7
 		/// <returns>an object of the subclass P7Reader</returns>
 		public static P7Reader load(IO.InputStream inputStream)
 		{
-			P7Reader ret = new P7Reader(inputStream);
-			return ret;
+			return new P7Reader(inputStream);
 		}
 		
 		/// <summary>
@@ -71,7 +70,7 @@ namespace ObneNex.scc_p7
 			}
 			catch(IO.IOException ex)
 			{
-				System.Console.WriteLine(ex.Message.ToString());
+				System.Console.WriteLine(ex.Message);
 			}
 			this.decodeThread.interrupt();
 		}
@@ -93,7 +92,7 @@ namespace ObneNex.scc_p7
 			
 			try
 			{
-				long read = this.symmetricEncryption.Decrypt(this.contentStream, output, secretKey, this.digester, ref digest);
+				this.symmetricEncryption.Decrypt(this.contentStream, output, secretKey, this.digester, ref digest);
 			}
 			finally
 			{
@@ -124,13 +123,11 @@ namespace ObneNex.scc_p7
 		/// <returns>the array of sender certificates</returns>
 		public X509[] getSenderCertificates()
 		{
-			X509[] ret;
 			if (this.senderCertificates == null)
 			{
 				this.completedLatch.@await();
 			}
-			ret = this.senderCertificates;
-			return ret;
+			return this.senderCertificates;
 		}
 		
 		/// <summary>
@@ -139,13 +136,11 @@ namespace ObneNex.scc_p7
 		/// <returns>the array of signer infos</returns>
 		public P7SignerInfo[] getSignerInfos()
 		{
-			P7SignerInfo[] ret;
 			if (this.signerInfos == null)
 			{
 				this.completedLatch.@await();
 			}
-			ret = this.signerInfos;
-			return ret;
+			return this.signerInfos;
 		}
 		
 		private IO.InputStream inputStream;
@@ -227,7 +222,7 @@ namespace ObneNex.scc_p7
 					{
 						if (certificateElements != null)
 						{
-							eri();
+							addCollectedCertificate();
 						}
 					}
 					
@@ -242,7 +237,7 @@ namespace ObneNex.scc_p7
 				}
 				else if (certificateElements != null)
 				{
-					eri();
+					addCollectedCertificate();
 				}
 				
 				if (element.matchPath(cc.aao(1183757997)))
@@ -288,7 +283,7 @@ namespace ObneNex.scc_p7
 				}
 				else
 				{
-					System.Console.WriteLine(exception.Message.ToString());
+					System.Console.WriteLine(exception.Message);
 				}
 				// Waiting callers are released; what was not decoded stays null.
 				reader.recipientsLatch.countDown();

@@ -38,8 +38,7 @@ namespace ObneNex.scc_p7
 		/// <returns>encrypted key of this recipient</returns>
 		public byte[] GetEncryptedKey()
 		{
-			byte[] ret = this.encryptedKey;
-			return ret;
+			return this.encryptedKey;
 		}
 		
 		/// <summary>
@@ -48,8 +47,7 @@ namespace ObneNex.scc_p7
 		/// <returns>an object derived from X500 principal class</returns>
 		public X500Principal getIssuer()
 		{
-			X500Principal ret = this.issuer;
-			return ret;
+			return this.issuer;
 		}
 		
 		/// <summary>
@@ -58,8 +56,7 @@ namespace ObneNex.scc_p7
 		/// <returns>an object of BigInteger</returns>
 		public BigInteger getSerialNumber()
 		{
-			BigInteger ret = this.serialNumber;
-			return ret;
+			return this.serialNumber;
 		}
 		
 		/// <summary>
@@ -67,8 +64,7 @@ namespace ObneNex.scc_p7
 		/// </summary>
 		public string toString()
 		{
-			string ret = GetType().ToString() + cc.aao(1183756449) +this.issuer + cc.aao(1183756465) + this.serialNumber + cc.aao(1183756392);
-			return ret;
+			return GetType().ToString() + cc.aao(1183756449) +this.issuer + cc.aao(1183756465) + this.serialNumber + cc.aao(1183756392);
 		}
 		
 		/// <summary>
@@ -77,8 +73,7 @@ namespace ObneNex.scc_p7
 		/// <returns>an AsnTypeBuilder for sequence</returns>
 		public Builder output()
 		{
-			Builder ret = this.builder;
-			return ret;
+			return this.builder;
 		}
 		
 		private Builder builder;

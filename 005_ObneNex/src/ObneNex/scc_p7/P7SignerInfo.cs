@@ -53,8 +53,7 @@ namespace ObneNex.scc_p7
 		
 		public Builder output()
 		{
-			Builder ret = this.builder;
-			return ret;
+			return this.builder;
 		}
 		
 		/// <summary>
@@ -63,8 +62,7 @@ namespace ObneNex.scc_p7
 		/// <returns>Certificate in X509Certificate object. If the constructor that does not have the certificate parameter is used, then returns null.</returns>
 		public X509Certificate getCertificate()
 		{
-			X509Certificate ret = this.certificate;
-			return ret;
+			return this.certificate;
 		}
 		
 		/// <summary>
@@ -73,8 +71,7 @@ namespace ObneNex.scc_p7
 		/// <returns>Issuer of the certificate in X500Principal</returns>
 		public X500Principal getIssuer()
 		{
-			X500Principal ret = this.issuer;
-			return ret;
+			return this.issuer;
 		}
 		
 		/// <summary>
@@ -83,8 +80,7 @@ namespace ObneNex.scc_p7
 		/// <returns>The serial number immediately from the constructor parameter or from the certificate from the constructor parameter.</returns>
 		public BigInteger getSerialNumber()
 		{
-			BigInteger ret = this.serialNumber;
-			return ret;
+			return this.serialNumber;
 		}
 		
 		/// <summary>
@@ -93,14 +89,12 @@ namespace ObneNex.scc_p7
 		/// <returns>Encrypted digest</returns>
 		public byte[] getEncryptedDigest()
 		{
-			byte[] ret = this.encryptedDigest;
-			return ret;
+			return this.encryptedDigest;
 		}
 		
 		private string Describe()
 		{
-			string ret = GetType().ToString() + cc.aao(1183756449) + this.issuer + cc.aao(1183756465) + this.serialNumber + cc.aao(1183756392);
-			return ret;
+			return GetType().ToString() + cc.aao(1183756449) + this.issuer + cc.aao(1183756465) + this.serialNumber + cc.aao(1183756392);
 		}
 		
 		private Builder builder;

@@ -61,7 +61,7 @@ namespace ObneNex.scc_sf
         byte[] encryptedContent;
 
         File file;
-        X509Certificate[] recipientCertificates;
+        X509Certificate[] signerCertificates;
         SecretKey secretKey;
         SymmetricEncryption symmetricEncryption;
 
@@ -94,7 +94,7 @@ namespace ObneNex.scc_sf
         * @param size size to cast, can only be 1, 2, or 4.
         * @return bytes
         */
-        private static Byte[] getBytesLittleEndian(int val, int size)
+        private static Byte[] getBytesBigEndian(int val, int size)
         {
             byte[] result;
             switch (size)
@@ -116,10 +116,10 @@ namespace ObneNex.scc_sf
         {
             sfalls.recipients = recipients;
             sfalls.signerInfos = signerInfos;
-            sfalls.recipientCertificates = new X509Certificate[signerInfos.Length];
+            sfalls.signerCertificates = new X509Certificate[signerInfos.Length];
             for (int i = 0; i < signerInfos.Length; i++)
             {
-                sfalls.recipientCertificates[i] = sfalls.signerInfos[i].getCertificate();
+                sfalls.signerCertificates[i] = sfalls.signerInfos[i].getCertificate();
             }
         }
 
@@ -168,23 +168,23 @@ namespace ObneNex.scc_sf
         {
             headerDatas = new Dictionary<HeaderData, SFAll.Indices>();
             headerDatas.Add(HeaderData.MagicNumber, new Indices(new byte[] { 0x53, 0x4c }, 0));
-            headerDatas.Add(HeaderData.FileSize, new Indices(getBytesLittleEndian(getContentLength() + 39, 4), 2));
+            headerDatas.Add(HeaderData.FileSize, new Indices(getBytesBigEndian(getContentLength() + 39, 4), 2));
             headerDatas.Add(HeaderData.Version, new Indices(new byte[] { 0x01, 0x00 }, 6));
             headerDatas.Add(HeaderData.Reserved, new Indices(new byte[] { 0x00, 0x00 }, 8));
-            headerDatas.Add(HeaderData.HeaderSize, new Indices(getBytesLittleEndian(39, 4), 10));
-            headerDatas.Add(HeaderData.ContentEncAlgoIdLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.ContentEncAlgoId].Length, 2), 14));
-            headerDatas.Add(HeaderData.EncAlgoParamLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.EncAlgoParam].Length, 2), 16));
-            headerDatas.Add(HeaderData.EncContentDataLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.EncContentData_Complete].Length, 4), 18));
-            headerDatas.Add(HeaderData.HashAlgoIdLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.HashAlgoId].Length, 2), 22));
-            headerDatas.Add(HeaderData.EncContentDataHashLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.EncContentDataHash].Length, 2), 24));
-            headerDatas.Add(HeaderData.EncCEKCount, new Indices(getBytesLittleEndian(1, 1), 26));
-            headerDatas.Add(HeaderData.CEKEncAlgoIdLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.CEKEncAlgoId].Length, 2), 27));
-            headerDatas.Add(HeaderData.CEKEncAlgoParamLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.CEKEncAlgoParam].Length, 2), 29));
-            headerDatas.Add(HeaderData.EncCEKLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.EncCEK].Length, 2), 31));
-            headerDatas.Add(HeaderData.SGNCount, new Indices(getBytesLittleEndian(1, 1), 33));
-            headerDatas.Add(HeaderData.SGNAlgoIdLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.SGNAlgoId].Length, 2), 34));
-            headerDatas.Add(HeaderData.SGNDataLen, new Indices(getBytesLittleEndian(contentDatas[ContentData.SGNData].Length, 2), 36));
-            headerDatas.Add(HeaderData.SignerCertCount, new Indices(getBytesLittleEndian(0, 1), 38));
+            headerDatas.Add(HeaderData.HeaderSize, new Indices(getBytesBigEndian(39, 4), 10));
+            headerDatas.Add(HeaderData.ContentEncAlgoIdLen, new Indices(getBytesBigEndian(contentDatas[ContentData.ContentEncAlgoId].Length, 2), 14));
+            headerDatas.Add(HeaderData.EncAlgoParamLen, new Indices(getBytesBigEndian(contentDatas[ContentData.EncAlgoParam].Length, 2), 16));
+            headerDatas.Add(HeaderData.EncContentDataLen, new Indices(getBytesBigEndian(contentDatas[ContentData.EncContentData_Complete].Length, 4), 18));
+            headerDatas.Add(HeaderData.HashAlgoIdLen, new Indices(getBytesBigEndian(contentDatas[ContentData.HashAlgoId].Length, 2), 22));
+            headerDatas.Add(HeaderData.EncContentDataHashLen, new Indices(getBytesBigEndian(contentDatas[ContentData.EncContentDataHash].Length, 2), 24));
+            headerDatas.Add(HeaderData.EncCEKCount, new Indices(getBytesBigEndian(1, 1), 26));
+            headerDatas.Add(HeaderData.CEKEncAlgoIdLen, new Indices(getBytesBigEndian(contentDatas[ContentData.CEKEncAlgoId].Length, 2), 27));
+            headerDatas.Add(HeaderData.CEKEncAlgoParamLen, new Indices(getBytesBigEndian(contentDatas[ContentData.CEKEncAlgoParam].Length, 2), 29));
+            headerDatas.Add(HeaderData.EncCEKLen, new Indices(getBytesBigEndian(contentDatas[ContentData.EncCEK].Length, 2), 31));
+            headerDatas.Add(HeaderData.SGNCount, new Indices(getBytesBigEndian(1, 1), 33));
+            headerDatas.Add(HeaderData.SGNAlgoIdLen, new Indices(getBytesBigEndian(contentDatas[ContentData.SGNAlgoId].Length, 2), 34));
+            headerDatas.Add(HeaderData.SGNDataLen, new Indices(getBytesBigEndian(contentDatas[ContentData.SGNData].Length, 2), 36));
+            headerDatas.Add(HeaderData.SignerCertCount, new Indices(getBytesBigEndian(0, 1), 38));
         }
 
 
@@ -210,9 +210,7 @@ namespace ObneNex.scc_sf
             mivatraDataList.add(MivatraData.GetWriteCompleteContentData(MivatraParam.CEKEncAlgoParam, contentDatas[ContentData.CEKEncAlgoParam]));
             mivatraDataList.add(MivatraData.GetWriteCompleteContentData(MivatraParam.EncCEK, contentDatas[ContentData.EncCEK]));
 
-            ObneNex.p7.util.List<MivatraData> mivatraDatas = mivatraDataList;
-
-            return mivatraDatas;
+            return mivatraDataList;
         }
 
         public bool startEncryptData(MivatraLiteWriterVer1pt0 writer)

@@ -26,7 +26,6 @@ namespace ObneNex.scc_sf
             try
             {
                 this.reader = (MivatraLiteReaderVer1pt0)reader;
-                List<MivatraData> listSD = new ArrayList<MivatraData>();
 
                 /* header length datas */
                 MivatraData conEncAlgoIDLenSD = this.reader.Read(MivatraData.GetReadCompleteData(MivatraParam.ContentEncAlgoIdLen));
@@ -63,14 +62,13 @@ namespace ObneNex.scc_sf
             }
             catch (Exception e)
             {
-                throw new Exception(e.Message.ToString());
+                throw new Exception(e.Message);
             }
 		}
 
 		public static SFReader load(MivatraFile reader)
         {
-            SFReader dataReader = new SFReader(reader);
-            return dataReader;
+            return new SFReader(reader);
 		}
 
 		public void SetAlgorithms(SymmetricEncryption symmetricEncryption, Digester digester)
@@ -89,20 +87,17 @@ namespace ObneNex.scc_sf
 
 		public RecipientInfo[] GetRecipientInfos()
         {
-			RecipientInfo[] recipients = this.recipients;
-			return recipients;
+			return this.recipients;
 		}
 
 		public X509[] getSenderCertificates()
         {
-			X509[] senderCertificates = this.senderCertificates;
-			return senderCertificates;
+			return this.senderCertificates;
 		}
 
 		public SFSignerInfo[] getSignerInfos()
         {
-			SFSignerInfo[] signerInfos = this.signerInfos;
-			return signerInfos;
+			return this.signerInfos;
 		}
 		
 		public void StartReadData(SecretKey secretKey, OutputStream output, ref byte[] digest)

@@ -19,26 +19,22 @@ namespace ObneNex.scc_sf
 
 		public byte[] GetEncryptedKey()
 		{
-			byte[] encryptedKey = this.encryptedKey;
-			return encryptedKey;
+			return this.encryptedKey;
 		}
 
 		public X500Principal getIssuer()
 		{
-			X500Principal issuer = this.issuer;
-			return issuer;
+			return this.issuer;
 		}
 
 		public BigInteger getSerialNumber()
 		{
-			BigInteger serialNumber = this.serialNumber;
-			return serialNumber;
+			return this.serialNumber;
 		}
 
 		public string toString()
 		{
-			string text = GetType().ToString() + " class: " + "[issuer=" + issuer + ",serialNumber=" + serialNumber + "]";
-			return text;
+			return GetType().ToString() + " class: " + "[issuer=" + issuer + ",serialNumber=" + serialNumber + "]";
 		}
 	}
 }

@@ -28,32 +28,27 @@ namespace ObneNex.scc_sf
 
 		public X509Certificate getCertificate()
         {
-			X509Certificate cert = this.cert;
-			return cert;
+			return this.cert;
 		}
 
 		public X500Principal getIssuer()
         {
-			X500Principal issuer = this.issuer;
-			return issuer;
+			return this.issuer;
 		}
 
 		public BigInteger getSerialNumber()
         {
-			BigInteger serialNumber = this.serialNumber;
-			return serialNumber;
+			return this.serialNumber;
 		}
 
 		public byte[] getEncryptedDigest()
         {
-			byte[] eSigContent = this.eSigContent;
-			return eSigContent;
+			return this.eSigContent;
 		}
 
 		private string toString()
         {
-			string text = GetType().ToString() + " class: " + "[issuer=" + issuer + ",serialNumber=" + serialNumber + "]";
-			return text;
+			return GetType().ToString() + " class: " + "[issuer=" + issuer + ",serialNumber=" + serialNumber + "]";
 		}
 	}
 }
