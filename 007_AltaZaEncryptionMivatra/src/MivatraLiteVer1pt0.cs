@@ -7,7 +7,7 @@ namespace AltaZa.Encryption.Mivatra
 
 	public abstract partial class MivatraLiteVer1pt0 : MivatraFile
 	{
-		#region New added class variables
+		#region Field table types
 		protected Dictionary<InternalFileParamType, FileParamInfo> _paramInfo;
 
 		protected enum InfoType
@@ -181,7 +181,7 @@ namespace AltaZa.Encryption.Mivatra
 		protected MivatraLiteVer1pt0() : base() { }
 		#endregion
 
-		#region New helpers
+		#region Helpers
 		protected void PumpHeaderIntoDictionary()
 		{
 			// Offsets are byte positions from the start of the file and the last argument of each
