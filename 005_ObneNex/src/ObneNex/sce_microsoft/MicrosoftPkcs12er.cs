@@ -1,9 +1,7 @@
 using ObneNex.io;
-using ObneNex.p7.math;
 using ObneNex.p7.security;
 using ObneNex.sce;
 using ObneNex.security;
-using System.Linq;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
@@ -41,13 +39,8 @@ namespace ObneNex.sce_microsoft
 
             var privateParams = rsa.ExportParameters(true);
 
-            var certContent = x509cert2.GetRawCertData();
-            var subject = new X500Principal(x509cert2.SubjectName.RawData);
-            var issuer = new X500Principal(x509cert2.IssuerName.RawData);
-            // GetSerialNumber gives the least significant byte first.
-            var serial = new BigInteger(x509cert2.GetSerialNumber().Reverse().ToArray());
             var pubKey = new MicrosoftPublicKey(publicParams);
-            cert = new ObneNex.p7.security.X509Certificate(certContent, issuer, subject, serial, pubKey);
+            cert = new ObneNex.p7.security.X509Certificate(x509cert2.GetRawCertData(), x509cert2, pubKey);
 
             return new MicrosoftPkcs12Data(new MicrosoftPrivateKey(privateParams), cert);
         }

@@ -89,13 +89,16 @@ namespace ObneNex.p7.security
         /// <summary>
         /// Reads issuer, subject and serial number (big-endian) from the DER encoding.
         /// </summary>
-        public X509Certificate(byte[] encoded) : this(encoded, new System.Security.Cryptography.X509Certificates.X509Certificate2(encoded))
+        public X509Certificate(byte[] encoded) : this(encoded, new System.Security.Cryptography.X509Certificates.X509Certificate2(encoded), null)
         {
         }
 
-        private X509Certificate(byte[] encoded, System.Security.Cryptography.X509Certificates.X509Certificate2 parsed)
+        /// <summary>
+        /// Issuer and subject as DER, the serial most significant byte first, as read from the parsed certificate.
+        /// </summary>
+        internal X509Certificate(byte[] encoded, System.Security.Cryptography.X509Certificates.X509Certificate2 parsed, PublicKey publicKey)
             : this(encoded, new X500Principal(parsed.IssuerName.RawData), new X500Principal(parsed.SubjectName.RawData),
-                  new BigInteger(BigEndian(parsed.GetSerialNumber())), null)
+                  new BigInteger(BigEndian(parsed.GetSerialNumber())), publicKey)
         {
         }
 
