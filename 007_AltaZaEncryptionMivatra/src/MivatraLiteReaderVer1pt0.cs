@@ -15,9 +15,6 @@ namespace AltaZa.Encryption.Mivatra
         public MivatraLiteReaderVer1pt0(Stream input)
         {
             _reader = new EndianBinaryReader(input, Endian.Big);
-            _paramInfo = new Dictionary<InternalFileParamType, FileParamInfo>();
-            PumpHeaderIntoDictionary();
-            PumpContentIntoDictionary();
             try
             {
                 if (_reader.ReadUInt16(0) != MagicNumber || _reader.ReadUInt16(6) != FormatVersion)

@@ -178,7 +178,12 @@ namespace AltaZa.Encryption.Mivatra
 		#endregion
 
 		#region Constructor
-		protected MivatraLiteVer1pt0() : base() { }
+		protected MivatraLiteVer1pt0() : base()
+		{
+			_paramInfo = new Dictionary<InternalFileParamType, FileParamInfo>();
+			PumpHeaderIntoDictionary();
+			PumpContentIntoDictionary();
+		}
 		#endregion
 
 		#region Helpers

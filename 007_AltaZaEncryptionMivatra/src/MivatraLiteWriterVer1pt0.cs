@@ -19,9 +19,6 @@ namespace AltaZa.Encryption.Mivatra
         public MivatraLiteWriterVer1pt0(Stream output)
         {
             _writer = new EndianBinaryWriter(output, Endian.Big);
-            _paramInfo = new Dictionary<InternalFileParamType, FileParamInfo>();
-            PumpHeaderIntoDictionary();
-            PumpContentIntoDictionary();
             _paramInfo[InternalFileParamType.MagicNumber].Value = MagicNumber;
             _paramInfo[InternalFileParamType.Version].Value = FormatVersion;
         }
